@@ -1,0 +1,46 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace EvalkitSoftware.View.Dialogs
+{
+    public partial class GraphSize : Form
+    {
+        /// <summary>
+        /// Set only by OK; both stay 0 if the dialog closes another way.
+        /// </summary>
+        public int mGraphWidth;
+        public int mGraphHeight;
+        public const int cDefaultGraphWidth = 310;
+        public const int cDefaultGraphHeight = 400;
+
+        public GraphSize(Size currentSize)
+        {
+            InitializeComponent();
+
+            tbGraphWidth.Text = currentSize.Width.ToString();
+            tbGraphHeight.Text = currentSize.Height.ToString();
+
+            Icon = Properties.Resources.EvalkitIcon;
+        }
+
+
+
+        private void btOkGraphSize_Click(object sender, EventArgs e)
+        {
+            // Empty or non-numeric text throws FormatException; text beyond the int range throws
+            // OverflowException.
+            mGraphWidth = Convert.ToInt32(tbGraphWidth.Text);
+            mGraphHeight = Convert.ToInt32(tbGraphHeight.Text);
+
+            Hide();
+        }
+
+        private void btResetGraphSize_Click(object sender, EventArgs e)
+        {
+            tbGraphWidth.Text = cDefaultGraphWidth.ToString();
+            tbGraphHeight.Text = cDefaultGraphHeight.ToString();
+        }
+
+    }
+}

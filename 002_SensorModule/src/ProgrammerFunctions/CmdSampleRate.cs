@@ -1,0 +1,17 @@
+using System;
+using ProgrammerModule;
+using HelperLibrary;
+
+namespace SensorModule.ProgrammerFunctions
+{
+    class CmdSampleRate : DeviceFunction
+    {
+        public CmdSampleRate(int data)
+        {
+            // Convert.ToUInt32 throws OverflowException for a negative rate; the payload is four
+            // bytes.
+            DataOutAdd(ByteConversions.ToByteArray(Convert.ToUInt32(data)));
+            mCommandName = "CMD_SAMPLE_RATE";
+        }
+    }
+}
