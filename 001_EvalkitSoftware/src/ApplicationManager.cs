@@ -192,7 +192,7 @@ namespace EvalkitSoftware
             // Detached while handling so that notifications raised during the wait and the
             // enumeration do not start this handler again; it is attached again at the end.
             messageFilter.DevicesChanged -= MessageFilter_DevicesChanged;
-            mLog.Log("Event", Logger.LogLevel.Debug);
+            mLog.Log("Event", Logger.LogLevel.DEBUG);
 
             // Gives the system time after a device change before the devices are searched.
             Thread.Sleep(Properties.Settings.Default.DeviceChangeWaitTime);
@@ -409,7 +409,7 @@ namespace EvalkitSoftware
                     // DefaultDesktopOnly lets the box appear without an owner window, since this
                     // can run on any window's thread.
                     System.Windows.Forms.MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly, false);
-                    mLog.Log(ex.Message, Logger.LogLevel.Error);
+                    mLog.Log(ex.Message, Logger.LogLevel.ERROR);
                 }
             }
         }
@@ -461,7 +461,7 @@ namespace EvalkitSoftware
 
                 //init the measurement device
                 var pgsisi2 = new PGSISI2(ref spd, (Pgsisi2Config)pgsisi2Configuration);
-                mLog.Log("Open connection to PGSISI2...", Logger.LogLevel.Debug);
+                mLog.Log("Open connection to PGSISI2...", Logger.LogLevel.DEBUG);
                 // Opened and closed only to check that the device answers; a failure lands in the
                 // catch and nothing is added.
                 pgsisi2.OpenConnection();
@@ -486,7 +486,7 @@ namespace EvalkitSoftware
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message, "Connection Failed", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly, false);
-                mLog.Log(ex.Message, Logger.LogLevel.Error);
+                mLog.Log(ex.Message, Logger.LogLevel.ERROR);
             }
             return error;
         }
@@ -510,7 +510,7 @@ namespace EvalkitSoftware
 
                 //init the measurement device
                 var uwLink = new UWLink(ref spdData, ref spdConfig, (UWLinkConfig)uwLinkConfiguration);
-                mLog.Log("Open connection to UWLink...", Logger.LogLevel.Debug);
+                mLog.Log("Open connection to UWLink...", Logger.LogLevel.DEBUG);
                 // Opened and closed only as a check; a failure lands in the catch and nothing is
                 // added.
                 uwLink.OpenConnection();
@@ -522,7 +522,7 @@ namespace EvalkitSoftware
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message, "Connection Failed", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly, false);
-                mLog.Log(ex.Message, Logger.LogLevel.Error);
+                mLog.Log(ex.Message, Logger.LogLevel.ERROR);
             }
 
             return error;
@@ -572,7 +572,7 @@ namespace EvalkitSoftware
                     if (comPort != null)
                     {
                         var actualXMC2GO = new XMC2GO(comPort);
-                        mLog.Log("XMC on " + comPort, Logger.LogLevel.Debug);
+                        mLog.Log("XMC on " + comPort, Logger.LogLevel.DEBUG);
 
                         mAvailableProgrammer.Add(actualXMC2GO);
                         alreadyFlashed = true;
@@ -597,11 +597,11 @@ namespace EvalkitSoftware
                 // The LocationID check keeps one programmer per physical location within a pass.
                 if (!mAvailableProgrammer.Exists(p => p.LocationId == spd.LocationID))
                 { 
-                    mLog.Log("Found serial port device: " + spd.SerialNumber + " " + spd.ProductId, Logger.LogLevel.Debug);
+                    mLog.Log("Found serial port device: " + spd.SerialNumber + " " + spd.ProductId, Logger.LogLevel.DEBUG);
                     // Check for PGSISI 2 Programmer
                     if (Properties.Settings.Default.ProduktIDPGSISI2.ToUpper().Contains(spd.ProductId.ToUpper()))
                     {
-                        mLog.Log("Found programmer: PGSISI2", Logger.LogLevel.Debug);
+                        mLog.Log("Found programmer: PGSISI2", Logger.LogLevel.DEBUG);
                         CreatePgsisi2Programmer(spd);
                     }
                     // Check for UWLink Programmer
@@ -619,7 +619,7 @@ namespace EvalkitSoftware
                         //If all chips are found try open the uwLink
                         if (uwLinkDataChips != null && uwLinkConfigChips != null)
                         {
-                            mLog.Log("Found programmer: UWLink", Logger.LogLevel.Debug);
+                            mLog.Log("Found programmer: UWLink", Logger.LogLevel.DEBUG);
 
                             CreateUWLinkProgrammer(uwLinkConfigChips, uwLinkDataChips);
                         }
@@ -755,7 +755,7 @@ namespace EvalkitSoftware
             try
             {
                 StartLogWindow();
-                mLog.Log("Starting application...", Logger.LogLevel.Debug);
+                mLog.Log("Starting application...", Logger.LogLevel.DEBUG);
 
                 // The main window is started before enumeration so that RefreshProgrammerList has
                 // a window to update.
@@ -768,19 +768,19 @@ namespace EvalkitSoftware
                 foreach (String file in files)
                 {
                     File.Delete(file);
-                    mLog.Log("Deleted temporary file: " + file, Logger.LogLevel.Debug);
+                    mLog.Log("Deleted temporary file: " + file, Logger.LogLevel.DEBUG);
                 }
             }
             catch (Exception ex)
             {
                 // A failure in any step, including file deletion, skips the remaining steps but
                 // leaves windows that are already started running.
-                mLog.Log(ex.Message, Logger.LogLevel.Critical);
+                mLog.Log(ex.Message, Logger.LogLevel.CRITICAL_ERROR);
                 ShowCriticalError("Error starting up the application" + "\n:" +
                                    ex.Message);
                 return;
             }
-            mLog.Log("Application Manager: Startup done", Logger.LogLevel.Debug);
+            mLog.Log("Application Manager: Startup done", Logger.LogLevel.DEBUG);
         }
         #endregion
 

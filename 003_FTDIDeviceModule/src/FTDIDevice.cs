@@ -587,7 +587,7 @@ namespace FTDIDeviceModule
                         StopRxThread = true;
                     }
                 }
-                HelperLibrary.Singleton<HelperLibrary.Logger>.Instance.Log("tReceiveData: stop rx thread event has been received", HelperLibrary.Logger.LogLevel.INFO);
+                HelperLibrary.Singleton<HelperLibrary.Logger>.Instance.Log("tReceiveData: stop rx thread event has been received", HelperLibrary.Logger.LogLevel.INFORMATION);
 
             }
             catch (Exception ex)

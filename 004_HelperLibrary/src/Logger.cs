@@ -12,6 +12,7 @@ namespace HelperLibrary
     {
         public enum LogLevel
         {
+            DEBUG,
             INFORMATION,
             WARNING,
             ERROR,

@@ -6,7 +6,7 @@ namespace MemoryModule
     [Serializable()]
     public class MemoryBlock
     {
-        public enum eBlockType { Normal, Locked, Parity };
+        public enum eBlockType { Normal, Locked, Parity, eBT_FACTORY_PRECAL };
 
         public String Name;
         public UInt32 Length = 0;

@@ -83,7 +83,7 @@ namespace ProgrammerModule
         private void BootStage1(List<byte> bootLoaderData)
         {
             mFtdiDevice.Write(bootLoaderData.GetRange(0, mConfig.BlFirstStageSize).ToArray());
-            mLog.Log("Bootloader: First Stage", HelperLibrary.Logger.LogLevel.INFO);
+            mLog.Log("Bootloader: First Stage", HelperLibrary.Logger.LogLevel.INFORMATION);
 
             int firstB = mFtdiDevice.Read();
             if (firstB != mConfig.BlFirstBootCode)
@@ -97,7 +97,7 @@ namespace ProgrammerModule
         private void BootStage2(List<byte> bootLoaderData)
         {
             mFtdiDevice.Write(bootLoaderData.GetRange(mConfig.BlFirstStageSize, bootLoaderData.Count - mConfig.BlFirstStageSize).ToArray());
-            mLog.Log("Bootloader: Second Stage", HelperLibrary.Logger.LogLevel.INFO);
+            mLog.Log("Bootloader: Second Stage", HelperLibrary.Logger.LogLevel.INFORMATION);
 
             Thread.Sleep(mConfig.BlSecondStageWaitTime);
 
@@ -112,7 +112,7 @@ namespace ProgrammerModule
         /// </summary>
         private void BootStage3()
         {
-            mLog.Log("Bootloader: Third Stage", HelperLibrary.Logger.LogLevel.INFO);
+            mLog.Log("Bootloader: Third Stage", HelperLibrary.Logger.LogLevel.INFORMATION);
 
             int firstB = mFtdiDevice.Read();
             if (firstB != mConfig.BlThirdBootCode)
@@ -123,7 +123,7 @@ namespace ProgrammerModule
         {
             if (mIsOpen && !mFirmwareStarted)
             {
-                mLog.Log("Starting Bootstraploader", HelperLibrary.Logger.LogLevel.INFO);
+                mLog.Log("Starting Bootstraploader", HelperLibrary.Logger.LogLevel.INFORMATION);
                 Date date = new Date();
                 List<byte> bootLoaderData = new List<byte>();
                 if (!mHfpars.OpenFile(bootloaderFileName))
@@ -154,7 +154,7 @@ namespace ProgrammerModule
         {
             if (mIsOpen && !mFirmwareStarted)
             {
-                mLog.Log("Checking firmware", HelperLibrary.Logger.LogLevel.INFO);
+                mLog.Log("Checking firmware", HelperLibrary.Logger.LogLevel.INFORMATION);
                 List<byte> dataOut = new List<byte>();
                 byte[] byteData = new byte[0];
 
@@ -167,7 +167,7 @@ namespace ProgrammerModule
                 ushort crc = ByteConversions.ToUint16(dataOut[1], dataOut[0]);
                 if (crc != crcval)
                 {
-                    mLog.Log("Firmware CRC missmach", HelperLibrary.Logger.LogLevel.INFO);
+                    mLog.Log("Firmware CRC missmach", HelperLibrary.Logger.LogLevel.INFORMATION);
                     return false;
                 }
 
@@ -199,7 +199,7 @@ namespace ProgrammerModule
 
                 if (flashDate != date)
                 {
-                    mLog.Log("Firmware different date", HelperLibrary.Logger.LogLevel.INFO);
+                    mLog.Log("Firmware different date", HelperLibrary.Logger.LogLevel.INFORMATION);
                     return false;
                 }
             }
@@ -214,7 +214,7 @@ namespace ProgrammerModule
         {
             if (mIsOpen && !mFirmwareStarted)
             {
-                mLog.Log("Starting Firmware", HelperLibrary.Logger.LogLevel.INFO);
+                mLog.Log("Starting Firmware", HelperLibrary.Logger.LogLevel.INFORMATION);
                 byte[] byteDat = new byte[] { mConfig.FirstValidityByte, mConfig.SecondValidityByte };
                 List<byte> dataIn = new List<byte>();
                 SendToBootloader(mConfig.BlCmdLaunchFlashProgram, byteDat, ref dataIn);
@@ -365,7 +365,7 @@ namespace ProgrammerModule
                     // The written image is read back through the same checks; a mismatch is fatal.
                     if (!CheckFirmware(date, crcval))
                     {
-                        mLog.Log("PGSISI2: Burning EEProm not successful", HelperLibrary.Logger.LogLevel.CRITICAL);
+                        mLog.Log("PGSISI2: Burning EEProm not successful", HelperLibrary.Logger.LogLevel.CRITICAL_ERROR);
                         throw new LoggedException("BurningEEProm not successful");
                     }
 
@@ -378,11 +378,11 @@ namespace ProgrammerModule
                     mFirmwareStarted = true;
 
                 OnProgressEventChanged(new FirmwareProgressEventArgs("Flashing programmer", 100));
-                mLog.Log("Bootloader completed", Logger.LogLevel.INFO);
+                mLog.Log("Bootloader completed", Logger.LogLevel.INFORMATION);
                 
                 // GetError and CloseConnection rely on the codes read here.
                 GetCommandCodes(daugtherBoardPath + mConfig.DefFileName);
-                mLog.Log("PGSISI2 Firmware: " + getFirmwareVersion(), Logger.LogLevel.INFO);
+                mLog.Log("PGSISI2 Firmware: " + getFirmwareVersion(), Logger.LogLevel.INFORMATION);
             }
             else
             {
@@ -406,7 +406,7 @@ namespace ProgrammerModule
                     byte[] arr = new byte[] { mConfig.FirstValidityByte, mConfig.SecondValidityByte };
                     mFirmwareStarted = false;
 
-                    mLog.Log("Terminating Pgsisi", Logger.LogLevel.INFO);
+                    mLog.Log("Terminating Pgsisi", Logger.LogLevel.INFORMATION);
                     mFirmwareI.SendData(mCmdStop, arr, ref dataIn);
                 }
             }

@@ -171,7 +171,7 @@ namespace ProgrammerModule
 			}
 			else
 			{
-				mLog.Log("Function: " + func.GetType().ToString() + " not recognized.", Logger.LogLevel.Error);
+				mLog.Log("Function: " + func.GetType().ToString() + " not recognized.", Logger.LogLevel.ERROR);
 				return false;
 			}
 		}

@@ -6,6 +6,7 @@ namespace ProgrammerModule
     public enum SSCType
     {
         Hardware,
-        Software
+        Software,
+        Motorola = Hardware, MOTOROLA = Hardware
     }
 }

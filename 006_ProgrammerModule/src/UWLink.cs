@@ -68,7 +68,7 @@ namespace ProgrammerModule
                 if (mIsOpen && mFirmwareStarted)
                 {
 					mFirmwareStarted = false;
-                    mLog.Log("Terminating UWLink.", Logger.LogLevel.INFO);
+                    mLog.Log("Terminating UWLink.", Logger.LogLevel.INFORMATION);
                 }
             }
             catch(Exception ex)
@@ -100,8 +100,8 @@ namespace ProgrammerModule
 
                 StartFirmware();
                 mFirmwareStarted = true;
-                mLog.Log("Bootloader completed", Logger.LogLevel.INFO);
-                mLog.Log("UWLink Firmware: " + getFirmwareVersion(), Logger.LogLevel.INFO);
+                mLog.Log("Bootloader completed", Logger.LogLevel.INFORMATION);
+                mLog.Log("UWLink Firmware: " + getFirmwareVersion(), Logger.LogLevel.INFORMATION);
             }
             else
             {

@@ -64,11 +64,11 @@ namespace EvalkitSoftware.View
         /// <returns>false once the result is 0 or the communication fails, otherwise true</returns>
         private bool checkProgrammingVoltage()
         {
-            com.sendCommand(CommandsEnum.command.enablePV, 1);
+            com.sendCommand(CommandsEnum.command.checkProgrammingVoltage, 1);
             System.Threading.Thread.Sleep(20);
 
-            // A reply that does not echo enablePV counts as a failure and also ends the wait.
-            if (com.getUARTCommand() == (byte)CommandsEnum.command.enablePV)
+            // A reply that does not echo the command counts as a failure and also ends the wait.
+            if (com.getUARTCommand() == (byte)CommandsEnum.command.checkProgrammingVoltage)
             {
                 // A result of 0 means the programming voltage is off.
                 if (com.getResult() == 0)

@@ -742,7 +742,7 @@ namespace EvalkitSoftware.View
             }
             else
             {
-                mLog.Log("GUI Connected to Programmer", Logger.LogLevel.Information);
+                mLog.Log("GUI Connected to Programmer", Logger.LogLevel.INFORMATION);
 
                 mProgrammer = programmer;
 
@@ -785,7 +785,7 @@ namespace EvalkitSoftware.View
                 // The message text is built now, because mProgrammer is set to null below and the
                 // message is shown later on another thread.
                 var errorStr = "Connection lost to " + mProgrammer.ToString();
-                mLog.Log("GUI Disconnected to Programmer", Logger.LogLevel.Information);
+                mLog.Log("GUI Disconnected to Programmer", Logger.LogLevel.INFORMATION);
 
                 // Errors while closing are only logged, so the references are always cleared and
                 // the GUI is always reset or closed afterwards.
@@ -796,7 +796,7 @@ namespace EvalkitSoftware.View
                 }
                 catch (Exception err)
                 {
-                    mLog.Log("Disconnecting programmer, ignoring error: " + err.Message, Logger.LogLevel.Information);
+                    mLog.Log("Disconnecting programmer, ignoring error: " + err.Message, Logger.LogLevel.INFORMATION);
                 }
 
                 mProgrammer = null;
@@ -948,7 +948,7 @@ namespace EvalkitSoftware.View
                 // firmware upload completed, Close the Progress Window
                 mProgress.CloseProgressWindow();
 
-                mLog.Log("Configuration finished", Logger.LogLevel.Information);
+                mLog.Log("Configuration finished", Logger.LogLevel.INFORMATION);
             }
             catch (Exception ex)
             {
@@ -969,7 +969,7 @@ namespace EvalkitSoftware.View
         /// <param name="daugtherBoardPath"></param>
         private void ConfigureProgrammer(string daugtherBoardPath)
         {
-            mLog.Log("Configuring Firmware", Logger.LogLevel.Information);
+            mLog.Log("Configuring Firmware", Logger.LogLevel.INFORMATION);
             //configure the Programmer which doesn't need any further configuration.
             mProgrammer.ConfigureProgrammerForDevice(daugtherBoardPath);
         }
@@ -1116,7 +1116,7 @@ namespace EvalkitSoftware.View
         {
             if (mRefreshThread != null)
             {
-                mLog.Log("Terminating RefreshThread", Logger.LogLevel.Information);
+                mLog.Log("Terminating RefreshThread", Logger.LogLevel.INFORMATION);
 
                 //Stop refresh thread
                 mRefreshThreadStop.Set();
@@ -1361,7 +1361,7 @@ namespace EvalkitSoftware.View
             }
             catch (Exception err)
             {
-                mLog.Log("Starting Firmware failed: " + err.Message, Logger.LogLevel.Error);
+                mLog.Log("Starting Firmware failed: " + err.Message, Logger.LogLevel.ERROR);
                 DisplayCriticalError("Starting Firmware failed: " + err.Message);
                 //disconnect programmer
                 if (mProgrammer != null)

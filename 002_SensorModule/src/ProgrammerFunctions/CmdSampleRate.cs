@@ -9,8 +9,8 @@ namespace SensorModule.ProgrammerFunctions
         public CmdSampleRate(int data)
         {
             // Convert.ToUInt32 throws OverflowException for a negative rate; the payload is four
-            // bytes.
-            DataOutAdd(ByteConversions.ToByteArray(Convert.ToUInt32(data)));
+            // bytes, low byte first.
+            DataOutAdd(ByteConversions.ToByteArray(Convert.ToUInt32(data), ByteConversions.eByteOrdering.LittleEndian));
             mCommandName = "CMD_SAMPLE_RATE";
         }
     }

@@ -18,5 +18,18 @@ namespace SensorModule.TLI2GoKIT
             FWVersion = 0x19,
             changeTiming = 0x1B
         };
+
+        /// <summary>
+        /// First byte of a reply, which echoes the command that was sent.
+        /// </summary>
+        public enum UARTCommands
+        {
+            SiCIcurrentMSB = command.ReadCurrentSICI,
+            ReadingSuccesfulData = command.ReadRegister,
+            siciData = command.siciCommand,
+            fwVersion = command.FWVersion,
+            CS_pullDownResult = command.checkCsPullDown,
+            ProgrammingVoltChek = command.checkProgrammingVoltage
+        };
     }
 }

@@ -510,7 +510,7 @@ namespace SensorModule.TLI2GoKIT
                         {
                             lock (_lock)
                             {
-                                mLog.Log("CRC Error", Logger.LogLevel.Debug);
+                                mLog.Log("CRC Error", Logger.LogLevel.DEBUG);
                                 buffer.RemoveRange(0, 32);
                             }
                         }
@@ -520,7 +520,7 @@ namespace SensorModule.TLI2GoKIT
                         lock (_lock)
                         {
                             buffer.RemoveRange(0, 1);
-                            mLog.Log("Error in buffer", Logger.LogLevel.Debug);
+                            mLog.Log("Error in buffer", Logger.LogLevel.DEBUG);
                         }
                     }
                 }
