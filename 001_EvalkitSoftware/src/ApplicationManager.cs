@@ -17,13 +17,9 @@ using EvalkitSoftware.View.Dialogs;
 using EvalkitSoftware.Events;
 using System.Management.Instrumentation;
 
-using FTDI;
-using FTD2XX_NET;
 
 using System.Windows.Forms;
 
-using SensorModule.TLI2GoKIT.Sensors.TLI493D_W2BW;
-using SensorModule.TLI2GoKIT.EmbeddedPowerSupply;
 using SensorModule.TLI2GoKIT;
 using System.Diagnostics.Eventing.Reader;
 

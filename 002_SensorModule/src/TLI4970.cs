@@ -166,7 +166,7 @@ public StringValuePair[] svInvert = new StringValuePair[]
             new StringValuePair("10 kSamples/s",(ushort)100),
             new StringValuePair("1 kSamples/s",(ushort)1000),
             new StringValuePair("100 Samples/s",(ushort)10000),
-            new StringValuePair("10 Samples/s",unchecked((ushort)100000))
+            new StringValuePair("10 Samples/s",100000)
         };
         #endregion
         public TLI4970(ref Programmer prog, string configFilePath)//Konstruktor für PGSISI2
@@ -416,6 +416,18 @@ public StringValuePair[] svInvert = new StringValuePair[]
             EnableVprog(false);
             checkIterations();
             SiciWrite((ushort)0x8021);
+        }
+        /// <summary>
+        /// Lock the EEPROM: sets the USR_LOCK block of the sensor's EEPROM and burns it
+        /// </summary>
+        public void LockEEPROM()
+        {
+            ReadEEPROM();
+            Memory xLocked = new Memory(EEPROM);
+            xLocked.WriteValue("USR_LOCK", 1);
+            BurnEEPROM(xLocked);
+            if (!iterations)
+                throw new LoggedException("Burning the lock bit failed");
         }
         private void checkIterations()
         {

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using SensorModule.TLI2GoKIT.Sensors.TLI493D_W2BW;
 using SensorModule.TLI2GoKIT;
 
 

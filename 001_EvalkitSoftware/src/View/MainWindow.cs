@@ -12,6 +12,7 @@ using EvalkitSoftware.View.Dialogs;
 using EvalkitSoftware.Events;
 using EvalkitSoftware.View.DevicePanels;
 using SensorModule.TLI2GoKIT;
+using USBDeviceHelpers;
 
 namespace EvalkitSoftware.View
 {

@@ -2,9 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using EvalkitSoftware.Properties;
-using EvalkitSoftware.View.Framework;
-using EvalkitSoftware.Framework;
-using EvalkitSoftware.Tuner;
 
 namespace EvalkitSoftware.View.Dialogs
 {
