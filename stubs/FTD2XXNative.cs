@@ -88,10 +88,19 @@ namespace FTDIDeviceModule
                     loc++;
                     string[] id = sProgrammed.ContainsKey(loc) ? sProgrammed[loc] : new[] { parts[0], parts.Length > 1 ? parts[1] : "" };
                     Chip chip;
-                    if (!sChips.TryGetValue(loc, out chip) || (!chip.IsOpen && (chip.Pid != id[0] || chip.Serial != id[1])))
+                    if (!sChips.TryGetValue(loc, out chip) || chip.Pid != id[0] || chip.Serial != id[1])
+                    {
+                        Unplug(chip);
                         sChips[loc] = chip = new Chip { LocId = loc, Pid = id[0], Serial = id[1] };
+                    }
                     sBus.Add(chip);
                 }
+                foreach (uint gone in new List<uint>(sChips.Keys))
+                    if (gone > loc)
+                    {
+                        Unplug(sChips[gone]);
+                        sChips.Remove(gone);
+                    }
                 numDevs = sBus.Count;
                 return FT_STATUS.FT_OK;
             }
@@ -141,8 +150,7 @@ namespace FTDIDeviceModule
                 Chip chip = ChipOf(handle);
                 if (chip == null)
                     return FT_STATUS.FT_INVALID_HANDLE;
-                sHandles.Remove(chip.Handle);
-                chip.Handle = 0;
+                Unplug(chip);
                 return FT_STATUS.FT_OK;
             }
         }
@@ -163,10 +171,22 @@ namespace FTDIDeviceModule
             Chip chip = ChipOf(handle);
             if (chip == null)
                 return FT_STATUS.FT_INVALID_HANDLE;
-            FT_Close(handle);
             lock (sLock)
+            {
+                Unplug(chip);
                 sChips.Remove(chip.LocId);
+            }
             return FT_STATUS.FT_OK;
+        }
+
+        /// <summary>A chip that left the bus: its handle is no longer valid.</summary>
+        private static void Unplug(Chip chip)
+        {
+            if (chip != null && chip.IsOpen)
+            {
+                sHandles.Remove(chip.Handle);
+                chip.Handle = 0;
+            }
         }
 
         private static Chip ChipOf(IntPtr handle)

@@ -47,12 +47,15 @@ namespace EvalkitSoftware.View
             CloseIfRequested();
         }
 
+        /// <summary>
+        /// Ends the modal loop; a message box shown above the window closes first.
+        /// </summary>
         private void CloseIfRequested()
         {
             if (mCloseRequested && Visible)
             {
                 mCloseRequested = false;
-                Close();
+                DialogResult = DialogResult.OK;
             }
         }
     }
