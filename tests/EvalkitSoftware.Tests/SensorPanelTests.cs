@@ -1,0 +1,164 @@
+using System;
+using System.Windows.Forms;
+using EvalkitSoftware.View;
+using EvalkitSoftware.View.DevicePanels;
+using EvalkitSoftware.View.Dialogs;
+using ProgrammerModule;
+using SensorModule;
+using Xunit;
+
+namespace EvalkitSoftware.Tests
+{
+    [Collection("Program")]
+    public class SensorPanelTests
+    {
+        private readonly ProgramFixture mProgram;
+
+        public SensorPanelTests(ProgramFixture program)
+        {
+            mProgram = program;
+        }
+
+        /// <summary>Connects a box, chooses the sensor as the user does and returns the window with its panel.</summary>
+        private MainPanel_PGSISI2 ChooseSensor(string serial, string sensor)
+        {
+            mProgram.Refresh("6001:" + serial);
+            MainWindow main = mProgram.Main;
+            mProgram.Connect(main, "PGSISI2: " + serial);
+            Gui.Do(main, () => Gui.Find<ComboBox>(main, "cbSensors").SelectedItem = sensor);
+            return (MainPanel_PGSISI2)Gui.Field<IMainPanelPGSISI>(main, "MainPanel");
+        }
+
+        private void Disconnect(string serial)
+        {
+            MainWindow main = mProgram.Main;
+            mProgram.Click(main, "bDiscProgrammer", "->PGSISI2: " + serial);
+            Gui.WaitFor(() => Gui.Field<Programmer>(main, "mProgrammer") == null, "the disconnect");
+        }
+
+        private static TLI4970 Device(MainWindow window)
+        {
+            return Gui.Field<TLI4970>(window, "mDevice");
+        }
+
+        [Fact]
+        public void ChoosingASensorShowsItsSettingsAndNoneRemovesThePanel()
+        {
+            MainPanel_PGSISI2 panel = ChooseSensor("PGPAN001", "TLx4970-D025Tx");
+            MainWindow main = mProgram.Main;
+            Assert.Equal("16 SPI", Gui.On(main, () => Gui.Find<TextBox>(main, "tbProtocol").Text));
+            Assert.True(Gui.On(main, () => panel.Parent != null && panel.Visible));
+            Assert.Equal("18 kHz", panel.tbLpSetting.Text);
+            Assert.Equal("30", panel.tbOvcl.Text);
+            Assert.Equal("350", panel.tbOvcf.Text);
+            Assert.Equal("Unlocked", panel.tbLock.Text);
+            Assert.Equal("Productive", panel.tbIcStat.Text);
+            Assert.Equal("0x00010A124970", panel.tbChipId.Text);
+
+            Gui.Do(main, () => Gui.Find<ComboBox>(main, "cbSensors").Enabled = true);
+            Gui.Do(main, () => Gui.Find<ComboBox>(main, "cbSensors").SelectedItem = "None");
+            Assert.Null(panel.Parent);
+            Assert.Null(Device(main));
+            Disconnect("PGPAN001");
+        }
+
+        [Fact]
+        public void TheSampleRateChoiceSetsTheSensorsSampleRate()
+        {
+            MainPanel_PGSISI2 panel = ChooseSensor("PGPAN002", "TLx4970-D050Tx");
+            MainWindow main = mProgram.Main;
+            Gui.Do(main, () => panel.cbSampleRate.SelectedIndex = 3);
+            Assert.Equal(Device(main).svSampleRates[3], Device(main).SampleRate);
+            Disconnect("PGPAN002");
+        }
+
+        [Fact]
+        public void StartShowsTheLiveCurrentAndStopEndsIt()
+        {
+            MainPanel_PGSISI2 panel = ChooseSensor("PGPAN003", "TLx4970-D050Tx");
+            MainWindow main = mProgram.Main;
+            mProgram.Click(main, "bStart");
+            Assert.Equal("Stop", Gui.On(main, () => Gui.Find<Button>(main, "bStart").Text));
+            Assert.False(Gui.On(main, () => Gui.Find<Button>(main, "bPowerOn").Enabled));
+            Gui.WaitFor(() => Gui.On(main, () => panel.gcCurrent.Count) == panel.gcCurrent.Capacity, "the graph to fill");
+            Assert.InRange(Gui.On(main, () => panel.obCurrent.OutputValue), 0, 20.1);
+
+            mProgram.Click(main, "bStart");
+            Assert.Equal("Start", Gui.On(main, () => Gui.Find<Button>(main, "bStart").Text));
+            Assert.True(Gui.On(main, () => Gui.Find<Button>(main, "bPowerOn").Enabled));
+            Assert.Equal(SpiFrame.eStatus.ValueWord, Device(main).ReadCurrent().Status);
+            Disconnect("PGPAN003");
+        }
+
+        [Fact]
+        public void ThePowerButtonSwitchesTheSensorOffAndOn()
+        {
+            ChooseSensor("PGPAN004", "TLx4970-D050Tx");
+            MainWindow main = mProgram.Main;
+            mProgram.Click(main, "bPowerOn");
+            Assert.Equal("Power is Off", Gui.On(main, () => Gui.Find<Button>(main, "bPowerOn").Text));
+            Assert.Equal(SpiFrame.eStatus.StatusWord, Device(main).ReadCurrent().Status);
+
+            mProgram.Click(main, "bPowerOn");
+            Assert.Equal("Power is On", Gui.On(main, () => Gui.Find<Button>(main, "bPowerOn").Text));
+            Assert.Equal(SpiFrame.eStatus.ValueWord, Device(main).ReadCurrent().Status);
+            Disconnect("PGPAN004");
+        }
+
+        [Fact]
+        public void TheGraphMenuSetsTheAxesAndCancelKeepsThem()
+        {
+            MainPanel_PGSISI2 panel = ChooseSensor("PGPAN005", "TLx4970-D050Tx");
+            GraphControlWithTrigger graph = panel.gcCurrent;
+            ToolStripItemCollection menu = graph.ContextMenuStrip.Items;
+
+            graph.BeginInvoke(new Action(() => menu[1].PerformClick()));
+            SetAxis axis = AxisDialog();
+            Gui.Do(axis, () => { axis.bMedium.PerformClick(); axis.bOk.PerformClick(); });
+            Gui.WaitFor(() => !axis.Visible, "the axis dialog to close");
+            Assert.Equal(20f, Gui.On(graph, () => graph.YAxisMaximum));
+            Assert.Equal(-20f, Gui.On(graph, () => graph.YAxisMinimum));
+
+            graph.BeginInvoke(new Action(() => menu[3].PerformClick()));
+            axis = AxisDialog();
+            Gui.Do(axis, () => { axis.bBig.PerformClick(); axis.bCancel.PerformClick(); });
+            Gui.WaitFor(() => !axis.Visible, "the axis dialog to close");
+            Assert.Equal(200f, Gui.On(graph, () => graph.XAxisMaximum));
+
+            graph.BeginInvoke(new Action(() => menu[3].PerformClick()));
+            axis = AxisDialog();
+            Gui.Do(axis, () => { axis.bSmall.PerformClick(); axis.bOk.PerformClick(); });
+            Gui.WaitFor(() => !axis.Visible, "the axis dialog to close");
+            Assert.Equal(100, Gui.On(graph, () => graph.Capacity));
+
+            Gui.Do(graph, () => { graph.AppendValue(3); graph.AppendValue(-1); menu[0].PerformClick(); });
+            Assert.Equal(4f, Gui.On(graph, () => graph.YAxisMaximum));
+            Assert.Equal(-2f, Gui.On(graph, () => graph.YAxisMinimum));
+            Disconnect("PGPAN005");
+        }
+
+        private static SetAxis AxisDialog()
+        {
+            Gui.WaitFor(() => Gui.OpenForms("SetAxis").Exists(f => f.Visible), "the axis dialog");
+            return (SetAxis)Gui.OpenForms("SetAxis").Find(f => f.Visible);
+        }
+    }
+
+    public class GraphTests
+    {
+        [Fact]
+        public void AppendValueKeepsTheNewestCapacityValuesAndAutoscaleSpansThem()
+        {
+            var graph = new GraphControlWithTrigger { Capacity = 3 };
+            foreach (float value in new float[] { -9, 1, 5, 2, 4 })
+                graph.AppendValue(value);
+            Assert.Equal(3, graph.Count);
+
+            graph.AutoscaleTolerance = 0.5f;
+            graph.Autoscale();
+            Assert.Equal(5.5f, graph.YAxisMaximum);
+            Assert.Equal(1.5f, graph.YAxisMinimum);
+            Assert.Throws<ArgumentException>(() => graph.AutoscaleTolerance = -1);
+        }
+    }
+}
