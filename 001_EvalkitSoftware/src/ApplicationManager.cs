@@ -271,18 +271,23 @@ namespace EvalkitSoftware
         /// </summary>
         private Thread StartMainWindow()
         {
-            var window = new MainWindow();
-
-            // Added before the thread starts, so ConnectGuiToProgrammer can take the last entry as
-            // the new window.
-            mMainWindows.Add(window);
-
-            window.GuiProgrammerChangedEventHandler += GuiProgrammerChangedEventHandler;
-            ThreadStart ts = () => { RunMainWindow(window); };
+            // The window is created on the thread that runs it (its menus open only there under
+            // Mono) and added before this method returns, so ConnectGuiToProgrammer can take the
+            // last entry as the new window.
+            var created = new ManualResetEvent(false);
+            ThreadStart ts = () =>
+            {
+                var window = new MainWindow();
+                mMainWindows.Add(window);
+                window.GuiProgrammerChangedEventHandler += GuiProgrammerChangedEventHandler;
+                created.Set();
+                RunMainWindow(window);
+            };
             Thread T = new Thread(ts);
             // WinForms windows need a single-threaded apartment thread.
             T.SetApartmentState(ApartmentState.STA);
             T.Start();
+            created.WaitOne();
             return T;
         }
 

@@ -58,15 +58,49 @@ namespace EvalkitSoftware.Tests
             return forms;
         }
 
-        /// <summary>Waits for a message box, answers it with its first button and returns its text.</summary>
-        public static string AnswerMessageBox()
+        /// <summary>Waits for a form of the given type to be shown.</summary>
+        public static Form Shown(string typeName)
         {
-            WaitFor(() => OpenForms("MessageBoxForm").Exists(f => f.Visible), "a message box");
-            Form box = OpenForms("MessageBoxForm").Find(f => f.Visible);
+            WaitFor(() => OpenForms(typeName).Exists(f => f.Visible), "a " + typeName);
+            return OpenForms(typeName).Find(f => f.Visible);
+        }
+
+        /// <summary>Waits for a message box, answers it and returns its text.</summary>
+        public static string AnswerMessageBox(DialogResult answer = DialogResult.OK)
+        {
+            Form box = Shown("MessageBoxForm");
             string text = Field<string>(box, "msgbox_text");
-            Do(box, () => box.DialogResult = DialogResult.OK);
-            WaitFor(() => !box.Visible, "the message box to close");
+            // A click before the buttons are placed is lost, so it is repeated until the box closes.
+            WaitFor(() =>
+            {
+                foreach (Button button in Field<Button[]>(box, "buttons"))
+                    if (button != null && button.Text == answer.ToString())
+                        box.BeginInvoke(new Action(button.PerformClick));
+                Thread.Sleep(200);
+                return !box.Visible;
+            }, "the message box to close");
             return text;
+        }
+    }
+
+    /// <summary>Answers a file dialog with a file name, as a user types it and presses Save or Open.</summary>
+    internal static class FileDialogs
+    {
+        public static void Answer(string fileName)
+        {
+            Form dialog = Gui.Shown("DialogForm");
+            Gui.Do(dialog, () =>
+            {
+                Button accept = null;
+                foreach (Control c in dialog.Controls)
+                {
+                    if (c is ComboBox && ((ComboBox)c).DropDownStyle != ComboBoxStyle.DropDownList)
+                        c.Text = fileName;
+                    if (c is Button && (c.Text == "Save" || c.Text == "Open"))
+                        accept = (Button)c;
+                }
+                accept.PerformClick();
+            });
         }
     }
 

@@ -144,18 +144,29 @@ namespace EvalkitSoftware.Tests
         }
     }
 
+    [Collection("Program")]
     public class GraphTests
     {
+        private readonly ProgramFixture mProgram;
+
+        public GraphTests(ProgramFixture program)
+        {
+            mProgram = program;
+        }
+
         [Fact]
         public void AppendValueKeepsTheNewestCapacityValuesAndAutoscaleSpansThem()
         {
-            var graph = new GraphControlWithTrigger { Capacity = 3 };
-            foreach (float value in new float[] { -9, 1, 5, 2, 4 })
-                graph.AppendValue(value);
+            // Controls are made on a window's thread: under Mono a control made elsewhere upsets the windows.
+            GraphControlWithTrigger graph = Gui.On(mProgram.Main, () => new GraphControlWithTrigger { Capacity = 3 });
+            Gui.Do(mProgram.Main, () =>
+            {
+                foreach (float value in new float[] { -9, 1, 5, 2, 4 })
+                    graph.AppendValue(value);
+                graph.AutoscaleTolerance = 0.5f;
+                graph.Autoscale();
+            });
             Assert.Equal(3, graph.Count);
-
-            graph.AutoscaleTolerance = 0.5f;
-            graph.Autoscale();
             Assert.Equal(5.5f, graph.YAxisMaximum);
             Assert.Equal(1.5f, graph.YAxisMinimum);
             Assert.Throws<ArgumentException>(() => graph.AutoscaleTolerance = -1);

@@ -123,7 +123,11 @@ namespace EvalkitSoftware.View
             {
                 WriteLineToGridView(mCurDisplMem.GetMemoryLine(memLine.Address));
             }
+            // Expanding inside an update repaints the tree instead of scrolling it, which can hang
+            // a window on its own GUI thread under Mono.
+            tvEEPROM.BeginUpdate();
             mCurRootNode.Expand();
+            tvEEPROM.EndUpdate();
         }
 
         private TreeNode GetRoot(TreeNode node)

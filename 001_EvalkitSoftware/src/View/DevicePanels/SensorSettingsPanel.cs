@@ -52,7 +52,7 @@ namespace EvalkitSoftware.View.DevicePanels
         internal void AddSetting(string name, Control value)
         {
             int row = tlpSettings.Controls.Count / 2;
-            tlpSettings.Controls.Add(new Label { Text = name, AutoSize = true, Anchor = AnchorStyles.Left }, 0, row);
+            tlpSettings.Controls.Add(new Label { Text = name, AutoSize = true, Anchor = AnchorStyles.Left | AnchorStyles.Top }, 0, row);
             tlpSettings.Controls.Add(value, 1, row);
         }
 
