@@ -86,7 +86,11 @@ namespace FTDIDeviceModule
                 {
                     string[] parts = entry.Trim().Split(':');
                     loc++;
-                    string[] id = sProgrammed.ContainsKey(loc) ? sProgrammed[loc] : new[] { parts[0], parts.Length > 1 ? parts[1] : "" };
+                    string[] id = { parts[0], parts.Length > 1 ? parts[1] : "" };
+                    // A programmed chip is listed with its new EEPROM while the list still names it as before.
+                    string[] programmed;
+                    if (sProgrammed.TryGetValue(loc, out programmed) && programmed[0] == id[0] && programmed[1] == id[1])
+                        id = new[] { programmed[2], programmed[3] };
                     Chip chip;
                     if (!sChips.TryGetValue(loc, out chip) || chip.Pid != id[0] || chip.Serial != id[1])
                     {
@@ -161,7 +165,12 @@ namespace FTDIDeviceModule
             if (chip == null)
                 return FT_STATUS.FT_INVALID_HANDLE;
             lock (sLock)
-                sProgrammed[chip.LocId] = new[] { data.ProductId.ToString("x4"), data.SerialNumber ?? "" };
+            {
+                string[] before;
+                if (!sProgrammed.TryGetValue(chip.LocId, out before) || before[2] != chip.Pid || before[3] != chip.Serial)
+                    before = new[] { chip.Pid, chip.Serial };
+                sProgrammed[chip.LocId] = new[] { before[0], before[1], data.ProductId.ToString("x4"), data.SerialNumber ?? "" };
+            }
             return FT_STATUS.FT_OK;
         }
 
@@ -199,13 +208,14 @@ namespace FTDIDeviceModule
         }
 
         /// <summary>
-        /// The box behind a chip keeps its flash and its sensor's EEPROM while the process runs. The two channels of
-        /// a UWLink share one box, found by the serial number without its last letter.
+        /// The box behind a chip keeps its flash and its sensor's EEPROM while the process runs; a chip without serial
+        /// number is told apart by its location. The two channels of a UWLink share one box, found by the serial number
+        /// without its last letter.
         /// </summary>
         private static Box BoxFor(Chip chip)
         {
-            if (chip.Pid == "6001" && chip.Serial != "")
-                return Find("PG:" + chip.Serial, () => new Pgsisi2Box());
+            if (chip.Pid == "6001")
+                return Find("PG:" + (chip.Serial != "" ? chip.Serial : "@" + chip.LocId), () => new Pgsisi2Box());
             if (chip.Pid == "6010" && chip.Serial.Length > 1)
                 return Find("UW:" + chip.Serial.Substring(0, chip.Serial.Length - 1), () => new UWLinkBox());
             return null;

@@ -622,7 +622,7 @@ namespace EvalkitSoftware
                         {
                             mLog.Log("Found programmer: UWLink", Logger.LogLevel.DEBUG);
 
-                            CreateUWLinkProgrammer(uwLinkConfigChips, uwLinkDataChips);
+                            CreateUWLinkProgrammer(uwLinkDataChips, uwLinkConfigChips);
                         }
                     }
                 }

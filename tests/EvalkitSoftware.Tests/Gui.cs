@@ -121,7 +121,16 @@ namespace EvalkitSoftware.Tests
             Gui.WaitFor(() => Windows.Count == 1 && Windows[0].IsHandleCreated && Gui.On(Windows[0], () => Windows[0].Visible), "the main window");
             Gui.WaitFor(() => Programmers(Main).Length == 1, "the programmer list");
             StartList = Programmers(Main);
+            // Mono's X11 driver is not safe for several threads that each run windows: a window on one thread can
+            // wait forever for an event that another thread has taken. The log window is seen and then closed, so
+            // the other tests run with the main window's thread alone.
+            Form log = Gui.Shown("LogWindow");
+            LogWindowShown = log.Visible;
+            Gui.Do(log, () => log.Close());
         }
+
+        /// <summary>Whether the log window was open after the start.</summary>
+        internal readonly bool LogWindowShown;
 
         /// <summary>The programmer list as the program showed it after its start.</summary>
         internal readonly string[] StartList;

@@ -19,7 +19,7 @@ namespace EvalkitSoftware.Tests
         [Fact]
         public void StartOpensTheWindowsWritesTheLogAndListsTheBox()
         {
-            Assert.Single(Gui.OpenForms("LogWindow"));
+            Assert.True(mProgram.LogWindowShown);
             Assert.Equal(new[] { "PGSISI2: PGAPP001" }, mProgram.StartList);
             Assert.True(File.Exists(mProgram.Folder + "/Log.txt"));
             Assert.False(File.Exists(mProgram.Folder + "/old.tmp"));
@@ -114,6 +114,44 @@ namespace EvalkitSoftware.Tests
             finally
             {
                 File.Move(firmware + ".away", firmware);
+            }
+        }
+
+        [Fact]
+        public void AnUnprogrammedChipGetsItsSerialNumberAndIsThenListed()
+        {
+            mProgram.Refresh("6001:");
+            Form form = Gui.Shown("ProgramFtdiChipPgsisi");
+            var program = Gui.Field<Button>(form, "bProgram");
+            form.BeginInvoke(new System.Action(program.PerformClick));
+            Assert.Equal("Please enter a serial number.", Gui.AnswerMessageBox());
+            Gui.Do(form, () => Gui.Field<TextBox>(form, "tbSerialNumber").Text = "PGNEW001");
+            form.BeginInvoke(new System.Action(program.PerformClick));
+            Gui.WaitFor(() => !form.Visible, "the chip programming form to close");
+
+            mProgram.Refresh("6001:");
+            Assert.Equal(new[] { "PGSISI2: PGNEW001" }, mProgram.Programmers(mProgram.Main));
+        }
+
+        [Fact]
+        public void AUwlinkIsListedWithItsProductIdAndStartsItsFirmware()
+        {
+            mProgram.Refresh("6010:UW0001A,6010:UW0001B");
+            Assert.Empty(mProgram.Programmers(mProgram.Main));
+            Properties.Settings.Default["ProduktIDUWLink"] = "PID_6010";
+            try
+            {
+                mProgram.Refresh("6010:UW0001A,6010:UW0001B");
+                Assert.Equal(new[] { "UWLink: UW0001A" }, mProgram.Programmers(mProgram.Main));
+                MainWindow main = mProgram.Main;
+                mProgram.Connect(main, "UWLink: UW0001A");
+                Assert.Contains("UWLink Firmware: UWLink firmware 1.0 (stand-in)", File.ReadAllText(mProgram.Folder + "/Log.txt"));
+                mProgram.Click(main, "bDiscProgrammer", "->UWLink: UW0001A");
+                Gui.WaitFor(() => Gui.Field<Programmer>(main, "mProgrammer") == null, "the disconnect");
+            }
+            finally
+            {
+                Properties.Settings.Default["ProduktIDUWLink"] = "";
             }
         }
     }
