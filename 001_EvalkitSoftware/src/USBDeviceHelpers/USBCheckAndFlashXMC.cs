@@ -23,9 +23,9 @@ namespace USBDeviceHelpers
 
         /// <summary>
         /// Runs the flasher with a command file that loads the firmware and starts it, and reports success or the
-        /// flasher's failure in a message box. Returns whether flashing succeeded.
+        /// flasher's failure in a message box.
         /// </summary>
-        public bool flash()
+        public void flash()
         {
             string hexFile = Path.GetFullPath(EvalkitSoftware.Properties.Settings.Default.DaughterBoardConfigPath + cFirmwareFileName);
             string commandFile = Path.GetTempFileName();
@@ -62,7 +62,6 @@ namespace USBDeviceHelpers
                 MessageBox.Show("The XMC2Go was flashed successfully.", "Flash XMC", MessageBoxButtons.OK, MessageBoxIcon.Information);
             else
                 MessageBox.Show("Flashing the XMC2Go failed:\n" + output, "Flash XMC", MessageBoxButtons.OK, MessageBoxIcon.Error);
-            return success;
         }
     }
 }
