@@ -185,6 +185,21 @@ namespace EvalkitSoftware.Tests
                               && Gui.Field<ProgrammerModule.Programmer>(Windows[Windows.Count - 1], "mProgrammer").FirmwareStarted, "the firmware");
         }
 
+        /// <summary>Connects a box and chooses a sensor in the main window, as the user does.</summary>
+        internal void ChooseSensor(string serial, string sensor)
+        {
+            Refresh("6001:" + serial);
+            Connect(Main, "PGSISI2: " + serial);
+            Gui.Do(Main, () => Gui.Find<ComboBox>(Main, "cbSensors").SelectedItem = sensor);
+        }
+
+        /// <summary>Disconnects a box connected in the main window.</summary>
+        internal void Disconnect(string serial)
+        {
+            Click(Main, "bDiscProgrammer", "->PGSISI2: " + serial);
+            Gui.WaitFor(() => Gui.Field<ProgrammerModule.Programmer>(Main, "mProgrammer") == null, "the disconnect");
+        }
+
         public void Dispose()
         {
             foreach (MainWindow window in Windows.ToArray())

@@ -25,17 +25,14 @@ namespace EvalkitSoftware.Tests
 
         private TLI4970 ChooseSensor(string serial)
         {
-            mProgram.Refresh("6001:" + serial);
+            mProgram.ChooseSensor(serial, "TLx4970-D050Tx");
             mMain = mProgram.Main;
-            mProgram.Connect(mMain, "PGSISI2: " + serial);
-            Gui.Do(mMain, () => Gui.Find<ComboBox>(mMain, "cbSensors").SelectedItem = "TLx4970-D050Tx");
             return Gui.Field<TLI4970>(mMain, "mDevice");
         }
 
         private void Disconnect(string serial)
         {
-            mProgram.Click(mMain, "bDiscProgrammer", "->PGSISI2: " + serial);
-            Gui.WaitFor(() => Gui.Field<Programmer>(mMain, "mProgrammer") == null, "the disconnect");
+            mProgram.Disconnect(serial);
         }
 
         /// <summary>Opens a dialog from a menu item of the main window and returns it once shown.</summary>

@@ -19,21 +19,15 @@ namespace EvalkitSoftware.Tests
             mProgram = program;
         }
 
-        /// <summary>Connects a box, chooses the sensor as the user does and returns the window with its panel.</summary>
         private MainPanel_PGSISI2 ChooseSensor(string serial, string sensor)
         {
-            mProgram.Refresh("6001:" + serial);
-            MainWindow main = mProgram.Main;
-            mProgram.Connect(main, "PGSISI2: " + serial);
-            Gui.Do(main, () => Gui.Find<ComboBox>(main, "cbSensors").SelectedItem = sensor);
-            return (MainPanel_PGSISI2)Gui.Field<IMainPanelPGSISI>(main, "MainPanel");
+            mProgram.ChooseSensor(serial, sensor);
+            return (MainPanel_PGSISI2)Gui.Field<IMainPanelPGSISI>(mProgram.Main, "MainPanel");
         }
 
         private void Disconnect(string serial)
         {
-            MainWindow main = mProgram.Main;
-            mProgram.Click(main, "bDiscProgrammer", "->PGSISI2: " + serial);
-            Gui.WaitFor(() => Gui.Field<Programmer>(main, "mProgrammer") == null, "the disconnect");
+            mProgram.Disconnect(serial);
         }
 
         private static TLI4970 Device(MainWindow window)
