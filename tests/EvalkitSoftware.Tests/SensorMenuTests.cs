@@ -30,11 +30,6 @@ namespace EvalkitSoftware.Tests
             return Gui.Field<TLI4970>(mMain, "mDevice");
         }
 
-        private void Disconnect(string serial)
-        {
-            mProgram.Disconnect(serial);
-        }
-
         /// <summary>Opens a dialog from a menu item of the main window and returns it once shown.</summary>
         private T Open<T>(string menuItem) where T : Form
         {
@@ -126,7 +121,7 @@ namespace EvalkitSoftware.Tests
             var panel = (MainPanel_PGSISI2)Gui.Field<IMainPanelPGSISI>(mMain, "MainPanel");
             Gui.WaitFor(() => Gui.On(mMain, () => panel.tbLock.Text) == "Locked", "the panel to read the settings again");
             Assert.Equal("189", Gui.On(mMain, () => panel.tbOvcl.Text));
-            Disconnect("PGMEN001");
+            mProgram.Disconnect("PGMEN001");
         }
 
         private static ushort ReadRegister(TLI4970 device, int address)
@@ -150,7 +145,7 @@ namespace EvalkitSoftware.Tests
             Assert.Contains("Value word", spi);
             Assert.Contains("Parity: ok", spi);
             Gui.Do(dialog, () => dialog.Close());
-            Disconnect("PGMEN002");
+            mProgram.Disconnect("PGMEN002");
         }
 
         [Fact]
@@ -174,7 +169,7 @@ namespace EvalkitSoftware.Tests
             Assert.Equal(Gui.On(dialog, () => dialog.tbReadings.Text), Gui.On(dialog, () => dialog.tbStatusWords.Text));
             Gui.Do(dialog, () => dialog.Close());
             Properties.Settings.Default.EnableEmcTest = false;
-            Disconnect("PGMEN003");
+            mProgram.Disconnect("PGMEN003");
         }
 
         [Fact]
@@ -189,7 +184,7 @@ namespace EvalkitSoftware.Tests
             timing.BeginInvoke(new Action(() => timing.bSet.PerformClick()));
             Assert.StartsWith("Cannot set the EEPROM timing", Gui.AnswerMessageBox());
             Gui.Do(timing, () => timing.Close());
-            Disconnect("PGMEN004");
+            mProgram.Disconnect("PGMEN004");
         }
     }
 }

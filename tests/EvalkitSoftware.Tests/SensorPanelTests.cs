@@ -25,11 +25,6 @@ namespace EvalkitSoftware.Tests
             return (MainPanel_PGSISI2)Gui.Field<IMainPanelPGSISI>(mProgram.Main, "MainPanel");
         }
 
-        private void Disconnect(string serial)
-        {
-            mProgram.Disconnect(serial);
-        }
-
         private static TLI4970 Device(MainWindow window)
         {
             return Gui.Field<TLI4970>(window, "mDevice");
@@ -53,7 +48,7 @@ namespace EvalkitSoftware.Tests
             Gui.Do(main, () => Gui.Find<ComboBox>(main, "cbSensors").SelectedItem = "None");
             Assert.Null(panel.Parent);
             Assert.Null(Device(main));
-            Disconnect("PGPAN001");
+            mProgram.Disconnect("PGPAN001");
         }
 
         [Fact]
@@ -63,7 +58,7 @@ namespace EvalkitSoftware.Tests
             MainWindow main = mProgram.Main;
             Gui.Do(main, () => panel.cbSampleRate.SelectedIndex = 3);
             Assert.Equal(Device(main).svSampleRates[3], Device(main).SampleRate);
-            Disconnect("PGPAN002");
+            mProgram.Disconnect("PGPAN002");
         }
 
         [Fact]
@@ -81,7 +76,7 @@ namespace EvalkitSoftware.Tests
             Assert.Equal("Start", Gui.On(main, () => Gui.Find<Button>(main, "bStart").Text));
             Assert.True(Gui.On(main, () => Gui.Find<Button>(main, "bPowerOn").Enabled));
             Assert.Equal(SpiFrame.eStatus.ValueWord, Device(main).ReadCurrent().Status);
-            Disconnect("PGPAN003");
+            mProgram.Disconnect("PGPAN003");
         }
 
         [Fact]
@@ -96,7 +91,7 @@ namespace EvalkitSoftware.Tests
             mProgram.Click(main, "bPowerOn");
             Assert.Equal("Power is On", Gui.On(main, () => Gui.Find<Button>(main, "bPowerOn").Text));
             Assert.Equal(SpiFrame.eStatus.ValueWord, Device(main).ReadCurrent().Status);
-            Disconnect("PGPAN004");
+            mProgram.Disconnect("PGPAN004");
         }
 
         [Fact]
@@ -128,7 +123,7 @@ namespace EvalkitSoftware.Tests
             Gui.Do(graph, () => { graph.AppendValue(3); graph.AppendValue(-1); menu[0].PerformClick(); });
             Assert.Equal(4f, Gui.On(graph, () => graph.YAxisMaximum));
             Assert.Equal(-2f, Gui.On(graph, () => graph.YAxisMinimum));
-            Disconnect("PGPAN005");
+            mProgram.Disconnect("PGPAN005");
         }
 
         private static SetAxis AxisDialog()
