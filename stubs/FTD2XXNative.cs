@@ -3,10 +3,12 @@
 // FTDIEEPROM call, and emulates the chips behind them: a PGSISI2 box (bootloader, flash, firmware, continuous
 // read) with a TLx4970 sensor on it, and the two channels of a UWLink. The chips on the bus are listed by the
 // environment variable FTD2XX_DEVICES, e.g. "6001:PG000001,6010:UW0001A,6010:UW0001B" (product id:serial number,
-// an empty serial number is an unprogrammed chip); unset, one PGSISI2 box is listed. FTD2XX_CURRENT sets the
-// amplitude in amperes of the emulated primary current (default 20).
+// an empty serial number is an unprogrammed chip), or by the file whose path it holds, in the same format; it is read
+// again at each search. Unset, one PGSISI2 box is listed. FTD2XX_CURRENT sets the amplitude in amperes of the
+// emulated primary current (default 20).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Threading;
 using Microsoft.Win32.SafeHandles;
 
@@ -81,6 +83,8 @@ namespace FTDIDeviceModule
             {
                 sBus.Clear();
                 string list = Environment.GetEnvironmentVariable("FTD2XX_DEVICES") ?? "6001:PG000001";
+                if (File.Exists(list))
+                    list = File.ReadAllText(list);
                 uint loc = 0;
                 foreach (string entry in list.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
                 {

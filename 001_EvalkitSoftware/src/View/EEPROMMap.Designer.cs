@@ -361,6 +361,8 @@ namespace EvalkitSoftware.View
             this.tvEEPROM.Name = "tvEEPROM";
             this.tvEEPROM.Size = new System.Drawing.Size(165, 417);
             this.tvEEPROM.TabIndex = 0;
+            this.tvEEPROM.BeforeCollapse += new System.Windows.Forms.TreeViewCancelEventHandler(this.tvEEPROM_BeforeExpandCollapse);
+            this.tvEEPROM.BeforeExpand += new System.Windows.Forms.TreeViewCancelEventHandler(this.tvEEPROM_BeforeExpandCollapse);
             this.tvEEPROM.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(this.tvEEPROM_AfterSelect);
             this.tvEEPROM.Enter += new System.EventHandler(this.tvEEPROM_Enter);
             this.tvEEPROM.Leave += new System.EventHandler(this.tvEEPROM_Leave);

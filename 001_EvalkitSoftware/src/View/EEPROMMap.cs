@@ -130,6 +130,20 @@ namespace EvalkitSoftware.View
             tvEEPROM.EndUpdate();
         }
 
+        /// <summary>
+        /// A node that the user expands or collapses is likewise moved inside an update. Mono raises
+        /// AfterExpand and AfterCollapse before it moves the rows, so the update ends once the click
+        /// or key that started it has been handled.
+        /// </summary>
+        private void tvEEPROM_BeforeExpandCollapse(object sender, TreeViewCancelEventArgs e)
+        {
+            if (tvEEPROM.IsHandleCreated)
+            {
+                tvEEPROM.BeginUpdate();
+                BeginInvoke((Action)tvEEPROM.EndUpdate);
+            }
+        }
+
         private TreeNode GetRoot(TreeNode node)
         {
             while (node.Parent != null)
