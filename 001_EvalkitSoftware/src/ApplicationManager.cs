@@ -193,12 +193,16 @@ namespace EvalkitSoftware
             // Gives the system time after a device change before the devices are searched.
             Thread.Sleep(Properties.Settings.Default.DeviceChangeWaitTime);
 
-            //Imporatant to enumerate twice!
-            EnumerateDevices();
-            EnumerateDevices();
+            // The lists are rebuilt under the lock that the windows' requests take.
+            lock (mLockObject)
+            {
+                //Imporatant to enumerate twice!
+                EnumerateDevices();
+                EnumerateDevices();
 
 
-            RefreshProgrammerList();
+                RefreshProgrammerList();
+            }
             messageFilter.DevicesChanged += MessageFilter_DevicesChanged;
             Cursor.Current = Cursors.Default;
         }
@@ -256,7 +260,11 @@ namespace EvalkitSoftware
                 
                 //gui is run in own thread
                 Thread GuiThread = new Thread(RunLogWindow);
-                // The log window gets its own thread and message loop; the thread is never joined.
+                // The log window gets its own thread and message loop, in the single-threaded
+                // apartment that WinForms needs; the thread is never joined, and as a background
+                // thread it does not keep the program running once the main windows are closed.
+                GuiThread.SetApartmentState(ApartmentState.STA);
+                GuiThread.IsBackground = true;
                 GuiThread.Start();
 
                 // A fixed one-second pause is the only wait before startup continues with the main
@@ -730,7 +738,11 @@ namespace EvalkitSoftware
                         }
                         mConnectedProgrammer.Remove(mConnectedProgrammer[i]);
                     }
-                    ++i;
+                    else
+                    {
+                        // As above, the index advances only when nothing was removed.
+                        ++i;
+                    }
                 }
             }
         }

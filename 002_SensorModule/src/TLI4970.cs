@@ -1011,6 +1011,7 @@ public StringValuePair[] svInvert = new StringValuePair[]
                 EepProcessFinishedDialog = new TLI2GoKIT.Views.EepProcessFinished2GoKIT("EEPROM Burning Failed! \nTry increasing programming time and make sure correct programming voltage is applied!", com);
                 EepProcessFinishedDialog.ShowDialog();
             }
+            EepProcessFinishedDialog.Dispose();
             return memBuffer;
         }
         public override bool checkCsPullDown()

@@ -625,25 +625,27 @@ namespace SensorModule
         /// <returns>Value of the read register</returns>
         public override ushort ReadRegister_XMC2Go(int reg)
         {
-            com.clearUartCommand();
-            com.discartBuffers();
-
-            com.sendCommand(CommandsEnum.command.ReadRegister, (byte)reg);
-            System.Threading.Thread.Sleep(40);
-            
             // 8 is the reply code for a successful register read. On any other reply the buffers
-            // are flushed and the read is retried with no limit, so an unresponsive board keeps
-            // this call recursing.
-            if (com.getUARTCommand() == 8)//Read Register command successful
+            // are flushed and the read is tried again, up to 10 times; a final failure returns 0.
+            for (ushort j = 0; j < 10; j++)
             {
                 com.clearUartCommand();
-                return (ushort)com.getResult();
-            }
+                com.discartBuffers();
 
-            com.discartBuffers();
-            System.Threading.Thread.Sleep(100);
-            com.clearUartCommand();
-            return ReadRegister_XMC2Go(reg);
+                com.sendCommand(CommandsEnum.command.ReadRegister, (byte)reg);
+                System.Threading.Thread.Sleep(40);
+
+                if (com.getUARTCommand() == 8)//Read Register command successful
+                {
+                    com.clearUartCommand();
+                    return (ushort)com.getResult();
+                }
+
+                com.discartBuffers();
+                System.Threading.Thread.Sleep(100);
+                com.clearUartCommand();
+            }
+            return 0;
         }
 
         /// <summary>
@@ -929,6 +931,7 @@ namespace SensorModule
                 EepProcessFinishedDialog = new EepProcessFinished2GoKIT("EEPROM Burning Failed! \nTry increasing programming time and make sure correct programming voltage is applied!", com);
                 EepProcessFinishedDialog.ShowDialog();
             }
+            EepProcessFinishedDialog.Dispose();
             return returnedReg;
         }
 

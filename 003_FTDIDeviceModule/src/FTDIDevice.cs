@@ -418,12 +418,13 @@ namespace FTDIDeviceModule
         {
             if (mIsOpen)
             {
+                // The receive thread is stopped first, so it no longer reads through the handle.
                 // The handle is zeroed right after closing, so later calls that check mIsOpen do
-                // not use it. The receive thread is stopped last.
+                // not use it.
+                StopRxThread();
                 FTD2XXNative.FT_Close(Port);
                 mIsOpen = false;
                 Port = System.IntPtr.Zero;
-                StopRxThread();
             }
         }
         // ------------------------------
@@ -606,8 +607,14 @@ namespace FTDIDeviceModule
 
             if (enable == true)
             {
-                // New events are created on every enable. Enabling twice without disabling starts
-                // a second thread, and the first one can no longer be stopped through TReceive.
+                // New events are created on every enable; those of an enable whose thread has
+                // stopped are released. Enabling twice without disabling starts a second thread,
+                // and the first one can no longer be stopped through TReceive.
+                if (TReceive == null && eFtdiDataReceived != null)
+                {
+                    eFtdiDataReceived.Close();
+                    eStopRxThread.Close();
+                }
                 eFtdiDataReceived = new AutoResetEvent(false);
                 eStopRxThread = new AutoResetEvent(false);
                 // The notification is registered even if the port is not open, in which case Port
@@ -683,8 +690,10 @@ namespace FTDIDeviceModule
 
         void IDisposable.Dispose()
         {
-            // Dispose only closes the port. The events created by ContRead are not disposed here.
+            // Dispose closes the port and releases the events created by ContRead.
             Close(); // closes port if not already done
+            if (eFtdiDataReceived != null) eFtdiDataReceived.Close();
+            if (eStopRxThread != null) eStopRxThread.Close();
             GC.SuppressFinalize(this);
         }
 

@@ -353,8 +353,10 @@ namespace HelperLibrary
             String Temp = "";
 
 
-            // Zero and negative values give an empty string; for example 6 gives "011" before the
-            // reverse and "110" after it.
+            // Negative values give an empty string; for example 6 gives "011" before the reverse
+            // and "110" after it.
+            if (Decimal == 0)
+                return "0";
             while (Decimal > 0)
             {
                 long remainder = Decimal % 2;
@@ -391,24 +393,8 @@ namespace HelperLibrary
         /// <returns>The Value with swapped Endianess</returns>
         public static ushort SwapEndianess(ushort value)
         {
-            // This reverses the bit order of the word, not the byte order: 0x0001 becomes 0x8000.
-            ushort rvalue = value;
-            ushort offset = Convert.ToUInt16(WordBits - 1);
-            value >>= 1;
-
-            while (value > 0)
-            {
-                rvalue <<= 1;
-                rvalue |= (ushort)(value & 1);
-                --offset;
-                value >>= 1;
-            }
-
-            // Fills the low zero bits that the loop stopped before reaching, so that the result
-            // has all 16 positions.
-            rvalue <<= offset;
-
-            return rvalue;
+            // The two bytes change places: 0x1234 becomes 0x3412.
+            return (ushort)((value << ByteBits) | (value >> ByteBits));
         }
 
         /// <summary>

@@ -111,7 +111,7 @@ namespace HelperLibrary
                         break;
                     case (eStates.Value):
                         // Hex values like 0x1F and decimal values both arrive as integers; a value
-                        // with a '.' is parsed as a double and is skipped here.
+                        // with a '.' is parsed as a double and drops the define.
                         if (mParser.IsInteger)
                         {
                             DefineConstants.Add(new StringValuePair(identString, mParser.ParsedInteger));
@@ -121,6 +121,11 @@ namespace HelperLibrary
                         else if (mParser.IsPreProcessCmd && (mParser.ParsedPreprocessorCmd == cDefineStr))
                         {
                             mCurrentState = eStates.Identifier;
+                        }
+                        else
+                        {
+                            // Any other value drops the define and waits for the next directive.
+                            mCurrentState = eStates.PreProcessorCmd;
                         }
                         break;
 

@@ -27,11 +27,12 @@ namespace HelperLibrary
             }
             // Deserialize
             XmlSerializer xmlS = new XmlSerializer(ConfigObject.GetType());
-            TextReader txtR = new StreamReader(FileName);
-            // Replaces the caller's reference with a new object; because the parameter is passed
-            // by ref, the caller receives the loaded instance.
-            ConfigObject = (Configuration) xmlS.Deserialize(txtR);
-            txtR.Close();
+            using (TextReader txtR = new StreamReader(FileName))
+            {
+                // Replaces the caller's reference with a new object; because the parameter is
+                // passed by ref, the caller receives the loaded instance.
+                ConfigObject = (Configuration) xmlS.Deserialize(txtR);
+            }
         }
 
         /// <summary>
@@ -42,11 +43,12 @@ namespace HelperLibrary
         public static void WriteConfiguration(Configuration pc, string FileName)
         {
             XmlSerializer xmlSerializer = new XmlSerializer(pc.GetType());
-            // Overwrites any existing file; an exception during Serialize leaves the writer open.
-            TextWriter txtWriter = new StreamWriter(FileName);
-            // serialize
-            xmlSerializer.Serialize(txtWriter, pc);
-            txtWriter.Close();
+            // Overwrites any existing file; the writer is closed even when Serialize throws.
+            using (TextWriter txtWriter = new StreamWriter(FileName))
+            {
+                // serialize
+                xmlSerializer.Serialize(txtWriter, pc);
+            }
         }
     }
 

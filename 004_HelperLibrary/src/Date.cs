@@ -90,7 +90,7 @@ namespace HelperLibrary
 
         public override bool Equals(object obj)
         {
-            return this == (Date)obj;
+            return obj is Date && this == (Date)obj;
         }
 
         public override int GetHashCode()

@@ -49,6 +49,7 @@ namespace HelperLibrary
         public bool OpenFile(string FileName)
         {
             mFileName = FileName;
+            CloseFile();
             try
             {
                 mFile = new StreamReader(FileName);
@@ -77,7 +78,7 @@ namespace HelperLibrary
             string dateStr = mFile.ReadLine();
 
             // Datum splitten
-            string[] dateSplit = dateStr.Split(cDateDescSeperator.ToCharArray());
+            string[] dateSplit = (dateStr ?? "").Split(cDateDescSeperator.ToCharArray());
             if (dateSplit.Length != cDateDescNr)
             {
                 throw new LoggedException("Wrong Format: " + mFileName);
@@ -85,6 +86,10 @@ namespace HelperLibrary
 
             // Datum einzeln splitten
             string[] dateSplitVal = dateSplit[cDatePos].Split(cDateValSeperator.ToCharArray());
+            if (dateSplitVal.Length != cNrOfVaL)
+            {
+                throw new LoggedException("Wrong Format: " + mFileName);
+            }
 
             // Datum konvertieren
             date.Year = int.Parse(dateSplitVal[cYearPos]);

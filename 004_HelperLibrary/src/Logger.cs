@@ -62,10 +62,12 @@ namespace HelperLibrary
             /// <param name="Filename">The name for the log file</param>
             set
             {
-                // Each assignment opens a new writer on that path without closing the one before,
-                // and file logging still stays off until LogEnable is set.
+                // Each assignment closes the writer before and opens a new one on that path, and
+                // file logging still stays off until LogEnable is set.
                 lock (mLogLock)
                 {
+                    if (mLogfile != null)
+                        mLogfile.Close();
                     mLogfile = new StreamWriter(value);
                     mLogFileName = value;
                 }

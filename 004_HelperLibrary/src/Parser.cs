@@ -267,7 +267,7 @@ namespace HelperLibrary
         private void ParseDouble(string NrStr)
         {
             double nr = 0.0;
-            bool isOk = double.TryParse(NrStr, out nr);
+            bool isOk = double.TryParse(NrStr, NumberStyles.Float, CultureInfo.InvariantCulture, out nr);
             if (!isOk)
             {
                 throw new LoggedException("Parser: Can't read double value");
@@ -367,9 +367,9 @@ namespace HelperLibrary
             // Skip all WhiteSpace
             while (isWhiteSpace)
             {
-                // Whitespace can span line ends, so skipping continues across lines until a
-                // character is found or the reader is exhausted.
-                if (++mCurrentChar >= mCurrentLine.Length)
+                // Whitespace can span line ends, so skipping continues across lines, empty ones
+                // included, until a character is found or the reader is exhausted.
+                while (++mCurrentChar >= mCurrentLine.Length)
                 {
                     mCurrentLine = mFileStream.ReadLine();
                     // At end of file mCurrentLine stays null, which NextTerm reports as false.
@@ -382,7 +382,7 @@ namespace HelperLibrary
                     else
                     {
                         // Neue Zeile 
-                        mCurrentChar = 0;
+                        mCurrentChar = -1;
                     }
                 }
                 isWhiteSpace = (Char.IsWhiteSpace(mCurrentLine[mCurrentChar]));
@@ -406,17 +406,17 @@ namespace HelperLibrary
                 {
                     break;
                 }
-                // Once an 'x' is seen, letters are kept as hex digits, so "0x1F" is read whole; in
-                // decimal mode the first letter ends the number.
+                // Once an 'x' is seen, hex digits are kept, so "0x1F" is read whole; in decimal
+                // mode the first letter ends the number.
                 if ((mCurrentLine[mCurrentChar] == 'x') || (mCurrentLine[mCurrentChar] == '.'))
                 {
                     nrSyn = mCurrentLine[mCurrentChar];
                 }
                 else if (!Char.IsNumber(mCurrentLine[mCurrentChar]))
                 {
-                    // In hex mode only a non-alphanumeric character ends the number; a trailing
-                    // suffix such as 'u' would be taken as part of the digits.
-                    if ((nrSyn != 'x') || !Char.IsLetterOrDigit(mCurrentLine[mCurrentChar]))
+                    // In hex mode only a character that is no hex digit ends the number, so a
+                    // trailing suffix such as 'u' is left for the next term.
+                    if ((nrSyn != 'x') || !Uri.IsHexDigit(mCurrentLine[mCurrentChar]))
                         stillIsNr = false;
                 }
 
@@ -502,6 +502,7 @@ namespace HelperLibrary
                     ReadBlockComment();
                     return;
                 }
+                --mCurrentChar;
                 ScanSpecialChar();
             }
             else
@@ -529,14 +530,14 @@ namespace HelperLibrary
             mParsedComment = "/*";
             while (!blockFinished)
             {
-                if (++mCurrentChar >= mCurrentLine.Length)
+                while (++mCurrentChar >= mCurrentLine.Length)
                 {
                     mCurrentLine = mFileStream.ReadLine();
                     if (mCurrentLine == null)
                     {
                         throw new LoggedException("Parser: EOF reached and didn't find block comment end");
                     }
-                    mCurrentChar = 0;
+                    mCurrentChar = -1;
                 }
                 mParsedComment += mCurrentLine[mCurrentChar];
                 // A '*' followed by '/' ends the block; firstMatch remembers whether the previous
@@ -604,9 +605,9 @@ namespace HelperLibrary
                     mCurrentChar = 0;
                 }
                 Analyze();
-                // Marks the line as used up when the cursor reaches or passes its last character,
-                // so the next call reads a new line.
-                if (mCurrentLine != null && ((!mLineScanned) && ((mCurrentChar + 1) >= mCurrentLine.Length)))
+                // Marks the line as used up when the cursor has passed its last character, so the
+                // next call reads a new line.
+                if (mCurrentLine != null && ((!mLineScanned) && (mCurrentChar >= mCurrentLine.Length)))
                 {
                     mLineScanned = true;
                 }

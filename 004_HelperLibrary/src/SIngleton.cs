@@ -23,12 +23,14 @@ namespace HelperLibrary
                         {
                             // Creates the instance without calling a constructor, which lets the
                             // derived class keep its constructor private; field initialisers do
-                            // not run either, so setup belongs in Init.
+                            // not run either, so setup belongs in Init. The instance is published
+                            // only after Init, so no other thread gets it half set up.
                             object singleton = FormatterServices.GetUninitializedObject(typeof(T));
                             if (singleton != null)
                             {
-                                _instance = singleton as T;
-                                _instance.Init();
+                                T instance = singleton as T;
+                                instance.Init();
+                                _instance = instance;
                             }
                         }
                     }

@@ -87,13 +87,13 @@ namespace MemoryModule
             if (!File.Exists(FileName))
                 throw new LoggedException("LoadMemoryConfig: File doesn't exist");
             XmlSerializer xmlserializer = new XmlSerializer(typeof(Memory));
-            TextReader textReader = new StreamReader(FileName);
-
-            TmpMemoryConfig = (Memory)xmlserializer.Deserialize(textReader);
+            using (TextReader textReader = new StreamReader(FileName))
+            {
+                TmpMemoryConfig = (Memory)xmlserializer.Deserialize(textReader);
+            }
             // LineBitSize is not serialized. A memory made with a custom size only keeps that size
             // across save and load if StdLineSize matches it.
             TmpMemoryConfig.mLineBitSize = TmpMemoryConfig.StdLineSize;
-            textReader.Close();
             return TmpMemoryConfig;
         }
 
@@ -142,9 +142,10 @@ namespace MemoryModule
         public void SaveMemoryConfig(String FileName)
         {
             XmlSerializer xmlserializer = new XmlSerializer(this.GetType());
-            TextWriter textWriter = new StreamWriter(FileName);
-            xmlserializer.Serialize(textWriter, this);
-            textWriter.Close();
+            using (TextWriter textWriter = new StreamWriter(FileName))
+            {
+                xmlserializer.Serialize(textWriter, this);
+            }
         }
 
         /// <summary>

@@ -38,7 +38,7 @@ namespace MemoryModule
         /// </summary>
         public override bool Equals(object obj)
         {
-            if (obj.GetType() != typeof(MemoryBlock))
+            if (obj == null || obj.GetType() != typeof(MemoryBlock))
                 return false;
             if (((MemoryBlock)obj).Name == this.Name &&
                 ((MemoryBlock)obj).Value == this.Value &&

@@ -43,7 +43,7 @@ namespace MemoryModule
 
         public override bool Equals(object obj)
         {
-            if (obj.GetType() != typeof(MemoryLine))
+            if (obj == null || obj.GetType() != typeof(MemoryLine))
                 return false;
             if (((MemoryLine)obj).Address != this.Address ||
                 ((MemoryLine)obj).MemLine.Count != this.MemLine.Count)
@@ -89,7 +89,7 @@ namespace MemoryModule
                 UInt32 Mask = 1;
                 // This builds Length ones; for example, Length 3 gives 0b111. A Length of 0 still
                 // gives 1.
-                for (int i = 0; i < (Block.Length - 1); i++)
+                for (int i = 0; i < ((Int32)Block.Length - 1); i++)
                 {
                     Mask <<= 1;
                     Mask++;

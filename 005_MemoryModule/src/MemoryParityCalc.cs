@@ -55,8 +55,7 @@ namespace MemoryModule
 
         /// <summary>
         /// Lines are looked up by loop index, so line addresses are expected to run from 0 to
-        /// Count-1. The column parity line is always overwritten at the end, even in RowParity
-        /// mode.
+        /// Count-1. The column parity line is overwritten at the end, except in RowParity mode.
         /// </summary>
         public void CalcParity(ref Memory Mem)
         {
@@ -79,7 +78,8 @@ namespace MemoryModule
                     Mem.SetMemoryLine(i, CurrentLine);
                 }
             }
-            Mem.SetMemoryLine(mColumnParityAddress, CurrentParity);
+            if (mCalcSetting != ParityCalc.RowParity)
+                Mem.SetMemoryLine(mColumnParityAddress, CurrentParity);
         }
 
         public bool CheckParity(Memory Mem)

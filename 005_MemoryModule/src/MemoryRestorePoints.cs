@@ -20,18 +20,19 @@ namespace MemoryModule
             if (!File.Exists(FileName))
                 throw new LoggedException("LoadRestorePoints: File doesn't exist");
             XmlSerializer xmlserializer = new XmlSerializer(typeof(MemoryRestorePoints));
-            TextReader textReader = new StreamReader(FileName);
-            MemoryRestorePoints tmpRestorePoints = (MemoryRestorePoints)xmlserializer.Deserialize(textReader);
-            textReader.Close();
-            return tmpRestorePoints; 
+            using (TextReader textReader = new StreamReader(FileName))
+            {
+                return (MemoryRestorePoints)xmlserializer.Deserialize(textReader);
+            }
         }
 
         public void StoreRestorePoints(string FileName)
         {
             XmlSerializer xmlserializer = new XmlSerializer(typeof(MemoryRestorePoints));
-            TextWriter textWriter = new StreamWriter(FileName);
-            xmlserializer.Serialize(textWriter, this);
-            textWriter.Close();
+            using (TextWriter textWriter = new StreamWriter(FileName))
+            {
+                xmlserializer.Serialize(textWriter, this);
+            }
         }
 
         /// <summary>

@@ -51,11 +51,10 @@ namespace MemoryModule
             if (!File.Exists(FileName))
                 throw new LoggedException("LoadMemoryConfig: File doesn't exist");
             XmlSerializer xmlserializer = new XmlSerializer(typeof(MemoryRestoreRecord));
-            TextReader textReader = new StreamReader(FileName);
-
-            MemoryRestoreRecord tmpMemoryConfig = (MemoryRestoreRecord)xmlserializer.Deserialize(textReader);
-            textReader.Close();
-            return tmpMemoryConfig;
+            using (TextReader textReader = new StreamReader(FileName))
+            {
+                return (MemoryRestoreRecord)xmlserializer.Deserialize(textReader);
+            }
         }
 
         /// <summary>
@@ -65,9 +64,10 @@ namespace MemoryModule
         public void StoreRecord(String FileName)
         {
             XmlSerializer xmlserializer = new XmlSerializer(typeof(MemoryRestoreRecord));
-            TextWriter textWriter = new StreamWriter(FileName);
-            xmlserializer.Serialize(textWriter, this);
-            textWriter.Close();
+            using (TextWriter textWriter = new StreamWriter(FileName))
+            {
+                xmlserializer.Serialize(textWriter, this);
+            }
         }
 
         /// <summary>

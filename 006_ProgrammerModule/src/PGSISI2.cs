@@ -263,6 +263,7 @@ namespace ProgrammerModule
                     if (mConfig.BlBootID != val)
                     {
                         mLog.Log("Wrong Boot ID",HelperLibrary.Logger.LogLevel.ERROR);
+                        mFtdiDevice.Close();
                         throw new LoggedException("Wrong Boot ID: "+mFtdiDevice.SerialNumber);
                     }
                 }
@@ -287,7 +288,8 @@ namespace ProgrammerModule
             if (IsOpen && !mFirmwareStarted)
             {
                 mDaughterboardPath = daugtherBoardPath;
-                mHfpars.OpenFile(mDaughterboardPath + mConfig.FirmwareFileName);
+                if (!mHfpars.OpenFile(mDaughterboardPath + mConfig.FirmwareFileName))
+                    throw new LoggedException("Can not find " + mDaughterboardPath + mConfig.FirmwareFileName);
                 Date date = new Date();
                 List<byte> firmwareData = new List<byte>();
                 mHfpars.parseFile(ref date, ref firmwareData);

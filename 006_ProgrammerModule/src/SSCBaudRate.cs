@@ -16,7 +16,7 @@ namespace ProgrammerModule
             Baud5Mbits = 3,
             Baud2Mbits = 9,
             Baud1Mbits = 19,
-            Baud750Kbits = 19,
+            Baud750Kbits = 26, // the nearest divider: 20 Mbit/s / 27 = 741 kbit/s
             Baud500Kbits = 39,
             Baud200Kbits = 99,
             Baud100Kbits = 199,

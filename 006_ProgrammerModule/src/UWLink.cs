@@ -46,7 +46,16 @@ namespace ProgrammerModule
             if (!mIsOpen && !mFirmwareStarted)
             {
                 mFtdiDevice.Open();
-                mSpdConfig.Open();
+                try
+                {
+                    mSpdConfig.Open();
+                }
+                catch
+                {
+                    // The command port is closed again, so a later open finds both ports closed.
+                    mFtdiDevice.Close();
+                    throw;
+                }
                 mFtdiDevice.BaudRate = mConfig.BaudRateProgrammer;
                 mSpdConfig.BaudRate = mConfig.BaudRateProgrammer;
                 mIsOpen = true;

@@ -32,6 +32,7 @@ namespace ProgrammerModule
 		public override void SetToDefaultValues()
 		{
 			BaudRateProgrammer = cBaudRateProgrammer;
+			BaudRateSensor = cStdBaudrate;
 			GetErrorCmdString = cGetErrorCmdString;
 			StopCmdString = cStopCmdString;
 			DefFileName = cDefFileName;

@@ -95,6 +95,9 @@ namespace ProgrammerModule
                     }
                     catch
                     {
+                        // A port left open by a failed probe would keep the next PortName from
+                        // being set.
+                        mPort.Close();
                     }
                 }
 
@@ -133,7 +136,7 @@ namespace ProgrammerModule
         }
 
         /// <summary>
-        /// Returns true if the open succeeds, leaving the port open, or if the error message
+        /// Returns true if the open succeeds, closing the port again, or if the error message
         /// contains "denied".
         /// </summary>
         public bool checkIfPortIsOpen(String comPort)
@@ -150,6 +153,7 @@ namespace ProgrammerModule
                 else // if port is not in use and XMC2Go is not connected
                     return false;
             }
+            mPort.Close();
             return true;
         }
 

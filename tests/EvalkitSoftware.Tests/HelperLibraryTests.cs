@@ -18,7 +18,7 @@ namespace EvalkitSoftware.Tests
         [Fact]
         public void CDefineParserReadsHexAndDecimalDefinesAndSkipsTheRest()
         {
-            string file = TempFile("#ifndef X\n#define CMD_A 0x1F\n#define CMD_B 12\n#define VERSION 1.5\n#define CMD_C 3\n#endif\n");
+            string file = TempFile("#ifndef X\n#define CMD_A 0x1F\n#define CMD_B 12\n#define VERSION 1.5\n#if 7\n#endif\n#define CMD_C 3\n#endif\n");
             var parser = new CDefineParser();
             Assert.True(parser.OpenFile(file));
             Assert.False(parser.OpenFile(file));
@@ -29,6 +29,50 @@ namespace EvalkitSoftware.Tests
             Assert.Equal(new[] { "CMD_A", "CMD_B", "CMD_C" }, defines.ConvertAll(d => d.Name).ToArray());
             Assert.Equal(new[] { 0x1F, 12, 3 }, defines.ConvertAll(d => d.Value).ToArray());
             Assert.False(new CDefineParser().OpenFile(file + ".missing"));
+        }
+
+        [Fact]
+        public void ParserReadsEveryTermAcrossLinesCommentsAndSuffixes()
+        {
+            TextReader reader = new StringReader("a;\nx = 4 /2;\n/* one\n\ntwo */ 0x1Fu 1.5  \n\nb");
+            var parser = new Parser(ref reader);
+            var terms = new List<string>();
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                while (parser.NextTerm())
+                {
+                    if (parser.IsIdentifier) terms.Add(parser.ParsedIdentifier);
+                    else if (parser.IsSpecialChar) terms.Add(parser.ParsedSpecialChar.ToString());
+                    else if (parser.IsInteger) terms.Add("int " + parser.ParsedInteger);
+                    else if (parser.IsDouble) terms.Add("double " + parser.ParsedDouble.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                    else if (parser.IsComment) terms.Add(parser.ParsedComment);
+                }
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+            Assert.Equal(new[] { "a", ";", "x", "=", "int 4", "/", "int 2", ";", "/* onetwo */", "int 31", "u", "double 1.5", "b" }, terms.ToArray());
+        }
+
+        [Fact]
+        public void ByteConversionsSwapTheBytesOfAWordAndWriteZeroInBinary()
+        {
+            Assert.Equal((ushort)0x3412, ByteConversions.SwapEndianess(0x1234));
+            Assert.Equal("0", ByteConversions.IntToBinary(0));
+            Assert.Equal("110", ByteConversions.IntToBinary(6));
+        }
+
+        [Fact]
+        public void SingletonHandsOutItsInstanceOnlyAfterInit()
+        {
+            var first = new System.Threading.Thread(() => { var _ = SlowSingleton.Instance; });
+            first.Start();
+            Assert.True(SlowSingleton.Started.WaitOne(5000));
+            Assert.True(SlowSingleton.Instance.Ready);
+            first.Join();
         }
 
         [Fact]
@@ -90,6 +134,19 @@ namespace EvalkitSoftware.Tests
             Assert.Equal("Pgsisi2", ((SampleConfig)reread).Name);
         }
     
+    }
+
+    public class SlowSingleton : Singleton<SlowSingleton>
+    {
+        public static readonly System.Threading.ManualResetEvent Started = new System.Threading.ManualResetEvent(false);
+        public bool Ready;
+
+        protected override void Init()
+        {
+            Started.Set();
+            System.Threading.Thread.Sleep(300);
+            Ready = true;
+        }
     }
 
     public class SampleConfig : Configuration

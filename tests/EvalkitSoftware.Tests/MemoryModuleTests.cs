@@ -28,6 +28,35 @@ namespace EvalkitSoftware.Tests
         }
 
         [Fact]
+        public void SetLineEndsForABlockWithoutLength()
+        {
+            var line = new MemoryLine();
+            line.MemLine.Add(new MemoryBlock("EMPTY", 0));
+            line.MemLine.Add(new MemoryBlock("ALL", 16));
+            Assert.True(System.Threading.Tasks.Task.Run(() => line.SetLine(0x1234)).Wait(5000));
+            Assert.Equal(0x1234, line.MemLine[1].Value);
+        }
+
+        [Fact]
+        public void RowParityLeavesTheColumnParityLineItsData()
+        {
+            var mem = new Memory();
+            for (uint address = 0; address < 3; address++)
+            {
+                var line = new MemoryLine { Address = address };
+                line.MemLine.Add(new MemoryBlock("DATA" + address, 16));
+                mem.MemoryContent.Add(line);
+                mem.SetMemoryLine(address, 0x1230u + address * 0x10);
+            }
+            var parity = new MemoryParityCalc(MemoryParityCalc.ParityCalc.RowParity);
+            parity.CalcParity(ref mem);
+
+            Assert.Equal(0x1230u, mem.GetMemoryLine(0) & 0xFFFE);
+            Assert.Equal(0x1240u, mem.GetMemoryLine(1) & 0xFFFE);
+            Assert.True(parity.CheckParity(mem));
+        }
+
+        [Fact]
         public void MemoryFindsWritesSavesAndLoadsBlocks()
         {
             var mem = SampleMemory();

@@ -51,7 +51,7 @@ namespace EvalkitSoftware.Tests
         }
 
         [Fact]
-        public void ConfigureFailsWithoutTheErrorCommandInTheDefineFile()
+        public void ConfigureFailsWithoutTheFirmwareOrTheErrorCommandInTheDefineFile()
         {
             string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()) + "/";
             Directory.CreateDirectory(dir);
@@ -62,6 +62,12 @@ namespace EvalkitSoftware.Tests
             PGSISI2 pgsisi2 = Bench.Pgsisi2("PGDEFS01", "");
             var ex = Assert.Throws<LoggedException>(() => pgsisi2.ConfigureProgrammerForDevice(dir));
             Assert.Contains("programmer specific functions", ex.Message);
+            pgsisi2.CloseConnection();
+
+            File.Delete(dir + "PGSISI2Firmware.txt");
+            pgsisi2.OpenConnection();
+            ex = Assert.Throws<LoggedException>(() => pgsisi2.ConfigureProgrammerForDevice(dir));
+            Assert.Equal("Can not find " + dir + "PGSISI2Firmware.txt", ex.Message);
             pgsisi2.CloseConnection();
         }
 

@@ -158,7 +158,56 @@ namespace EvalkitSoftware.Tests
             Assert.Equal(3, graph.Count);
             Assert.Equal(5.5f, graph.YAxisMaximum);
             Assert.Equal(1.5f, graph.YAxisMinimum);
+            Assert.Equal(0.4, graph.YAxisInterval, 5);
             Assert.Throws<ArgumentException>(() => graph.AutoscaleTolerance = -1);
+        }
+
+        [Fact]
+        public void ASmallYRangeKeepsTenSteps()
+        {
+            GraphControlWithTrigger graph = Gui.On(mProgram.Main, () => new GraphControlWithTrigger());
+            Gui.Do(mProgram.Main, () => { graph.YAxisMinimum = 0; graph.YAxisMaximum = 3; });
+            Assert.Equal(0.3, graph.YAxisInterval, 5);
+        }
+
+        [Fact]
+        public void TheOutputBarPlacesValuesWithinItsWholeRange()
+        {
+            OutputBar bar = Gui.On(mProgram.Main, () => new OutputBar { Size = new System.Drawing.Size(20, 200) });
+            Gui.Do(mProgram.Main, () =>
+            {
+                bar.MinimumOutput = -10;
+                bar.MaximumOutput = 10;
+                bar.ClampingLow = -5;
+                bar.OutputValue = 0;
+            });
+            Assert.Equal(98, Gui.Field<System.Drawing.Rectangle>(bar, "rCurrentOutput").Y);
+            Assert.Equal(150, Gui.Field<System.Drawing.Rectangle>(bar, "rClampingLow").Y);
+            Assert.Equal(50, Gui.Field<System.Drawing.Rectangle>(bar, "rClampingLow").Height);
+        }
+
+        [Fact]
+        public void TheGraphSizeDialogRefusesAWidthThatIsNoNumber()
+        {
+            MainWindow main = mProgram.Main;
+            bool closed = false;
+            main.BeginInvoke(new Action(() =>
+            {
+                new GraphSize(new System.Drawing.Size(310, 400)).ShowDialog(main);
+                // Mono leaves the owner disabled when a modal dialog ends by hiding itself, as this one does on OK.
+                main.Enabled = true;
+                closed = true;
+            }));
+            var dialog = (GraphSize)Gui.Shown("GraphSize");
+            Gui.Do(dialog, () => Gui.Field<TextBox>(dialog, "tbGraphWidth").Text = "wide");
+            dialog.BeginInvoke(new Action(() => Gui.Field<Button>(dialog, "btOkGraphSize").PerformClick()));
+            Assert.Equal("The width and the height must be whole numbers.", Gui.AnswerMessageBox());
+            Assert.True(Gui.On(dialog, () => dialog.Visible));
+
+            Gui.Do(dialog, () => Gui.Field<TextBox>(dialog, "tbGraphWidth").Text = "300");
+            dialog.BeginInvoke(new Action(() => Gui.Field<Button>(dialog, "btOkGraphSize").PerformClick()));
+            Gui.WaitFor(() => closed, "the size dialog to close");
+            Assert.Equal(300, dialog.mGraphWidth);
         }
     }
 }

@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using EvalkitSoftware.View;
+using ProgrammerModule;
 using SensorModule.TLI2GoKIT;
+using SensorModule.TLI2GoKIT.Views;
 using Xunit;
 
 namespace EvalkitSoftware.Tests
@@ -87,6 +90,64 @@ namespace EvalkitSoftware.Tests
             {
                 File.WriteAllText(firmware, good);
             }
+        }
+    }
+
+    [Collection("Program")]
+    public class Xmc2GoKitTests
+    {
+        private readonly ProgramFixture mProgram;
+
+        public Xmc2GoKitTests(ProgramFixture program)
+        {
+            mProgram = program;
+        }
+
+        private static void Reply(CommunicationProtocol com, string field, ushort value)
+        {
+            typeof(CommunicationProtocol).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(com, value);
+        }
+
+        [Fact]
+        public void TheBurnResultDialogAnswersWhileTheProgrammingVoltageIsOnAndClosesWhenItDrops()
+        {
+            MainWindow main = mProgram.Main;
+            var dialogs = new Dictionary<string, Func<CommunicationProtocol, Form>>
+            {
+                { "EepProcessFinished2GoKIT", com => new EepProcessFinished2GoKIT("Burn succesfull!", com) },
+                { "EepProcessFinished", com => new EepProcessFinished("Burn succesfull!", com) }
+            };
+            foreach (var dialog in dialogs)
+            {
+                var com = new CommunicationProtocol();
+                Reply(com, "UARTCommand", (ushort)CommandsEnum.command.checkProgrammingVoltage);
+                Reply(com, "res16", 1);
+                main.BeginInvoke(new Action(() => dialog.Value(com).ShowDialog(main)));
+                Form shown = Gui.Shown(dialog.Key);
+                try
+                {
+                    IAsyncResult answer = shown.BeginInvoke(new Func<string>(() => shown.Text));
+                    Assert.True(answer.AsyncWaitHandle.WaitOne(3000), "the dialog answers");
+                    Assert.Equal("Burn succesfull!", shown.EndInvoke(answer));
+                }
+                finally
+                {
+                    Reply(com, "res16", 0);
+                }
+                Gui.WaitFor(() => !shown.Visible, "the dialog to close");
+            }
+        }
+
+        [Fact]
+        public void DisconnectingAKitBeforeASensorIsChosenResetsTheWindow()
+        {
+            MainWindow main = mProgram.Main;
+            Programmer kit = new XMC2GO("COM7");
+            Gui.Do(main, () => main.ConnectToProgrammer(ref kit));
+            Assert.Equal("XMC2Go on: COM7", Gui.On(main, () => main.Text));
+            Gui.Do(main, () => main.DisconnectProgrammer(false, false));
+            Assert.Null(Gui.Field<Programmer>(main, "mProgrammer"));
+            Assert.Equal("EvalkitSoftware", Gui.On(main, () => main.Text));
         }
     }
 }

@@ -356,8 +356,9 @@ namespace EvalkitSoftware.View
         private void dgvEEPROM_SelectionChanged(object sender, EventArgs e)
         {
             // Clears the grid's own selection so that only the block highlight colours are
-            // visible.
-            dgvEEPROM.CurrentCell.Selected = false;
+            // visible. While the rows are cleared there is no current cell.
+            if (dgvEEPROM.CurrentCell != null)
+                dgvEEPROM.CurrentCell.Selected = false;
         }
 
         private void bCancel_Click(object sender, EventArgs e)

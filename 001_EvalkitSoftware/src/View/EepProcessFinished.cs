@@ -31,15 +31,16 @@ namespace EvalkitSoftware.View
 
         private void EepProcessFinished_Shown(object sender, EventArgs e)
         {
-            // The handler blocks on Join, so the form closes only after the checker returns,
-            // either because the voltage reads 0 or because the exchange failed.
+            // The handler waits for the checker while the form goes on painting and answering
+            // input, so the form closes only after the checker returns, either because the
+            // voltage reads 0 or because the exchange failed.
             checkPV = new Thread(new ThreadStart(checker));
             label1.Anchor = (AnchorStyles.None);
             label1.Text = mText;
             label1.Anchor = (AnchorStyles.Left|AnchorStyles.Right);            
 
             checkPV.Start();
-            checkPV.Join();
+            while (!checkPV.Join(50)) Application.DoEvents();
             checkPV = null;
             Close();
           

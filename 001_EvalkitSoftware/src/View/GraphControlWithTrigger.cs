@@ -51,7 +51,7 @@ namespace EvalkitSoftware.View
                 if (value != yAxisMaximum)
                 {
                     yAxisMaximum = value;
-                    YAxisInterval = Math.Max(0f, (float)Math.Round(((double)(yAxisMaximum - yAxisMinimum) / (double)(IntervalCalculatorForY_axe))));
+                    YAxisInterval = Math.Max(0f, (float)((double)(yAxisMaximum - yAxisMinimum) / (double)(IntervalCalculatorForY_axe)));
                     this.Invalidate();
                 }
             }
@@ -68,7 +68,7 @@ namespace EvalkitSoftware.View
                 if (value != this.YAxisMinimum)
                 {
                     yAxisMinimum = value;
-                    YAxisInterval = Math.Max(0f, (float)Math.Round(((double)(yAxisMaximum - yAxisMinimum) / (double)IntervalCalculatorForY_axe)));
+                    YAxisInterval = Math.Max(0f, (float)((double)(yAxisMaximum - yAxisMinimum) / (double)IntervalCalculatorForY_axe));
                     this.Invalidate();
                 }
             }
@@ -98,7 +98,7 @@ namespace EvalkitSoftware.View
             get { return xAxisMaximum; }
             set
             { 
-                if (value != xAxisMinimum)
+                if (value != xAxisMaximum)
                 {
                     xAxisMaximum = value;
                     this.Invalidate();
@@ -114,7 +114,7 @@ namespace EvalkitSoftware.View
             get { return xAxisMinimum; }
             set
             {
-                if (value != xAxisMaximum)
+                if (value != xAxisMinimum)
                 {
                     xAxisMinimum = value;
                     this.Invalidate();
@@ -521,10 +521,10 @@ namespace EvalkitSoftware.View
         /// <summary>
         /// Name of graph
         /// </summary>
-        public string Name
+        public new string Name
         {
             get { return graphName;}
-            set { graphName = value; }
+            set { graphName = value; base.Name = value; }
         }
 
 
@@ -760,7 +760,7 @@ namespace EvalkitSoftware.View
             }
             YAxisMaximum=maxValY + autoscaleTolerance;
             YAxisMinimum=minValY - autoscaleTolerance;
-            YAxisInterval = autoscaleTolerance;
+            YAxisInterval = (YAxisMaximum - YAxisMinimum) / 10;
             needRecalc = true;
             this.Invalidate();
         }
@@ -836,6 +836,7 @@ namespace EvalkitSoftware.View
 
                 }
             }
+            fmt.Dispose();
         }
 
         private void PaintNumberScale(Graphics g, ref Rectangle r)
@@ -935,6 +936,7 @@ namespace EvalkitSoftware.View
             finally
             {
                 if (b != null) ((IDisposable)(b)).Dispose();
+                fmt.Dispose();
             };
         }
 
@@ -1259,6 +1261,7 @@ namespace EvalkitSoftware.View
             mSetSizeGraph = new GraphSize(this.Size);
             mSetSizeGraph.ShowDialog(this);
             this.Size = new System.Drawing.Size(mSetSizeGraph.mGraphWidth, mSetSizeGraph.mGraphHeight);
+            mSetSizeGraph.Dispose();
             needRecalc = true;
             this.Invalidate();
         }
@@ -1282,6 +1285,7 @@ namespace EvalkitSoftware.View
                 needRecalc = true;
                 this.Invalidate();
             }
+            mGraphSetY_axe.Dispose();
         }
 
         // Set the X_axe of the graph
@@ -1304,6 +1308,7 @@ namespace EvalkitSoftware.View
                 needRecalc = true;
                 this.Invalidate();
             }
+            mGraphSetX_axe.Dispose();
         }
 
         private void autoscaleToolStripMenuItem_Click(object sender, EventArgs e)
@@ -1330,6 +1335,7 @@ namespace EvalkitSoftware.View
         {
             SetTriggerLevel mSetTriggerLevelDialog = new SetTriggerLevel(this,triggerLevel);
             mSetTriggerLevelDialog.ShowDialog();
+            mSetTriggerLevelDialog.Dispose();
         }
 
     }

@@ -777,9 +777,9 @@ namespace EvalkitSoftware.View
             else
             {
                 // On XMC-based programmers the polling in the panel is stopped before the
-                // connection closes, so it no longer talks to a closed port. The casts assume
-                // MainPanel_XMC holds a MainPanel_XMC2GO at this point.
-                if (mProgrammer.ToString().Contains("XMC")) {
+                // connection closes, so it no longer talks to a closed port. Before a sensor is
+                // chosen there is no panel and nothing to stop.
+                if (mProgrammer.ToString().Contains("XMC") && MainPanel_XMC != null) {
                     ((MainPanel_XMC2GO)MainPanel_XMC).shouldExit = true;
                     ((MainPanel_XMC2GO)MainPanel_XMC).controlPVCheckerThread(false);
                 }
@@ -1517,7 +1517,10 @@ namespace EvalkitSoftware.View
                         bStart.Text = "Stop";
                     }
                 }
-                catch (Exception) { }
+                catch (Exception err)
+                {
+                    DisplayCriticalError("Continuous read failed: " + err.Message);
+                }
             }
             else
             {

@@ -234,21 +234,21 @@ namespace EvalkitSoftware.View
 
             // Clamping high
             rClampingHigh.Width = (int)(Width * cRelWidthBar);
-            rClampingHigh.Height = (int)(Height * (mMaximumOutput - mClampingHigh) / mMaximumOutput);
+            rClampingHigh.Height = (int)(Height * (mMaximumOutput - mClampingHigh) / (mMaximumOutput - mMinimumOutput));
             rClampingHigh.X = 0;
             rClampingHigh.Y = 0;
 
             // Clamping low
             rClampingLow.Width = (int)(Width * cRelWidthBar);
-            rClampingLow.Height = this.Bottom - (int)(Height * (mMaximumOutput - mClampingLow) / mMaximumOutput);
+            rClampingLow.Height = Height - (int)(Height * (mMaximumOutput - mClampingLow) / (mMaximumOutput - mMinimumOutput));
             rClampingLow.X = 0;
-            rClampingLow.Y = (int)(Height * (mMaximumOutput - mClampingLow) / mMaximumOutput);
+            rClampingLow.Y = (int)(Height * (mMaximumOutput - mClampingLow) / (mMaximumOutput - mMinimumOutput));
 
             // Current output
             rCurrentOutput.Width = (int)(Width * cRelWidthBar);
             rCurrentOutput.Height = (int)(Height * .02);
             rCurrentOutput.X = 0;
-            rCurrentOutput.Y = (int)(Height * (mMaximumOutput - mCurrentOutput) / mMaximumOutput) - rCurrentOutput.Height / 2;
+            rCurrentOutput.Y = (int)(Height * (mMaximumOutput - mCurrentOutput) / (mMaximumOutput - mMinimumOutput)) - rCurrentOutput.Height / 2;
         }
 
         private const float FontRelMargin = 1.8f;
@@ -313,6 +313,7 @@ namespace EvalkitSoftware.View
                     g.DrawString(mCurrentOutput.ToString(), font, brush, legendPosCurrent, textFormat);
                 }
             }
+            textFormat.Dispose();
         }
 
         /// <summary>

@@ -271,18 +271,21 @@ namespace SensorModule.TLI2GoKIT
             comAvailable = true;
 
             // Polls the port list every 100 ms. The loop ends once the name is gone or disconnect
-            // clears the flag, and then ThrowEvent fires.
+            // clears the flag, and then ThrowEvent fires; the poll only ever clears the flag, so
+            // a disconnect during a poll is not undone.
             while (comAvailable)
             {
-                comAvailable = false;
+                Boolean found = false;
                 String[] availablePorts = SerialPort.GetPortNames();
                 foreach (String port in availablePorts)
                 {
                     if (com == port)
                     {
-                        comAvailable = true;
+                        found = true;
                     }
                 }
+                if (!found)
+                    comAvailable = false;
 
                 Thread.Sleep(100);
             }
@@ -494,14 +497,14 @@ namespace SensorModule.TLI2GoKIT
                     {
                         if (checkFrameCRC(buffer.GetRange(0, 32).ToArray()))
                         {
-                            // i = 1, 3, ..., 29 gives 15 two-byte samples.
-                            for (UInt16 i = 1; i < 31; i = (ushort)(i + 2))
-                            {
-                                frameList.Add(new SPIFrameFast(buffer.GetRange(i, 2).ToArray()));
-                            }
-
                             lock (_lock)
                             {
+                                // i = 1, 3, ..., 29 gives 15 two-byte samples, added under the lock
+                                // that removeListRange takes.
+                                for (UInt16 i = 1; i < 31; i = (ushort)(i + 2))
+                                {
+                                    frameList.Add(new SPIFrameFast(buffer.GetRange(i, 2).ToArray()));
+                                }
                                 buffer.RemoveRange(0, 32);
                             }
 
@@ -540,15 +543,15 @@ namespace SensorModule.TLI2GoKIT
             {
                 UInt16 length = (ushort)port.BytesToRead;
 
-                result = new byte[length];
+                // A buffer of its own: result holds the last command reply, which the stream
+                // leaves alone.
+                Byte[] received = new byte[length];
 
-                port.Read(result, 0, length);
+                port.Read(received, 0, length);
                 lock (_lock)
                 {
-                    buffer.AddRange(result);
+                    buffer.AddRange(received);
                 }
-                
-                result = null;
             }
             catch (Exception ex)
             {

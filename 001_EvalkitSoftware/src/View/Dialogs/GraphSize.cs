@@ -28,10 +28,15 @@ namespace EvalkitSoftware.View.Dialogs
 
         private void btOkGraphSize_Click(object sender, EventArgs e)
         {
-            // Empty or non-numeric text throws FormatException; text beyond the int range throws
-            // OverflowException.
-            mGraphWidth = Convert.ToInt32(tbGraphWidth.Text);
-            mGraphHeight = Convert.ToInt32(tbGraphHeight.Text);
+            // Empty or non-numeric text, or text beyond the int range, keeps the dialog open.
+            int width, height;
+            if (!int.TryParse(tbGraphWidth.Text, out width) || !int.TryParse(tbGraphHeight.Text, out height))
+            {
+                MessageBox.Show(this, "The width and the height must be whole numbers.", "Size", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return;
+            }
+            mGraphWidth = width;
+            mGraphHeight = height;
 
             Hide();
         }

@@ -25,8 +25,8 @@ namespace SensorModule.TLI2GoKIT.Views
 
 
         /// <summary>
-        /// Join blocks the UI thread until the kit reports no programming voltage, and then the
-        /// dialog closes itself.
+        /// The dialog waits, still painting and answering input, until the kit reports no
+        /// programming voltage, and then closes itself.
         /// </summary>
         private void EepProcessFinished_Shown(object sender, EventArgs e)
         {
@@ -35,7 +35,7 @@ namespace SensorModule.TLI2GoKIT.Views
             label1.Text = mText;
             label1.Anchor = (AnchorStyles.Left | AnchorStyles.Right);
             checkPV.Start();
-            checkPV.Join();
+            while (!checkPV.Join(50)) Application.DoEvents();
             checkPV = null;
             this.Close();
         }
