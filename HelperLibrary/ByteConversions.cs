@@ -70,7 +70,7 @@ namespace HelperLibrary
         /// <param name="Data">The byte data (little endian).</param>
         /// <param name="Endian">The byte ordering.</param>
         /// <returns>The data in ushort format.</returns>
-        public static ushort ToUint16(byte[] Data, ByteConversions.eByteOrdering Endian)
+        public static ushort ToUint16(byte[] Data, eByteOrdering Endian)
         {
             if (Data.Length != 2)
             {
@@ -95,7 +95,7 @@ namespace HelperLibrary
         /// <param name="Data">The byte data.</param>
         /// <param name="Endian">The byte ordering.</param>
         /// <returns>The data in uint format.</returns>
-        public static uint ToUint32(byte[] Data, ByteConversions.eByteOrdering Endian)
+        public static uint ToUint32(byte[] Data, eByteOrdering Endian)
         {
             if (Data.Length != 4)
             {
@@ -381,9 +381,7 @@ namespace HelperLibrary
         {
             // Values that do not fit are cut to 32 bits by the cast, so a 32-bit pattern starting
             // with 1 gives a negative int.
-            long l = Convert.ToInt64(BinString, 2);
-            int Result = (int)l;
-            return Result;
+            return (int)Convert.ToInt64(BinString, 2);
         }
 
         /// <summary>

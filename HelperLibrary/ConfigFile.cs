@@ -1,4 +1,3 @@
-using HelperLibrary;
 using System.IO;
 using System.Xml.Serialization;
 

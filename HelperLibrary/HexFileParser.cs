@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Collections.Generic;
-using HelperLibrary;
 
 namespace HelperLibrary
 {
@@ -23,7 +22,7 @@ namespace HelperLibrary
         /// </summary>
         private const int cDateDescNr = 3;
         private const int cDatePos = 2;
-        private const int cNrOfVaL = 3;
+        private const int cNrOfVal = 3;
 
         private const int cYearOffset = 0;
         private const int cFirstBytePos = 1;
@@ -86,7 +85,7 @@ namespace HelperLibrary
 
             // Datum einzeln splitten
             string[] dateSplitVal = dateSplit[cDatePos].Split(cDateValSeperator.ToCharArray());
-            if (dateSplitVal.Length != cNrOfVaL)
+            if (dateSplitVal.Length != cNrOfVal)
             {
                 throw new LoggedException("Wrong Format: " + mFileName);
             }

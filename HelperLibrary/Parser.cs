@@ -24,7 +24,7 @@ namespace HelperLibrary
         private string  mParsedString;
         private string  mParsedComment;
         private char    mParsedSpecialChar;
-        private string  mParsedPrePocessorCmd;
+        private string  mParsedPreProcessorCmd;
         private string  mParsedIdentifier;
         private double  mParsedDouble;
         private int     mParsedInteger;
@@ -120,7 +120,7 @@ namespace HelperLibrary
                 {
                     throw new LoggedException("Preprocessor command was not parsed");
                 }
-                return mParsedPrePocessorCmd;
+                return mParsedPreProcessorCmd;
             }
         }
 
@@ -247,7 +247,7 @@ namespace HelperLibrary
             mParsedComment = "";
             mParsedString = "";
             mParsedSpecialChar = ' ';
-            mParsedPrePocessorCmd = "";
+            mParsedPreProcessorCmd = "";
             mParsedIdentifier = "";
             mParsedDouble = 0.0;
             mParsedInteger = 0;
@@ -469,7 +469,7 @@ namespace HelperLibrary
             while (isPreProc)
             {
                 // #line, #if,..
-                mParsedPrePocessorCmd += mCurrentLine[mCurrentChar];
+                mParsedPreProcessorCmd += mCurrentLine[mCurrentChar];
                 // The directive name ends at the first whitespace or at the end of the line, so
                 // "#define" gives "define".
                 isPreProc = ((++mCurrentChar < mCurrentLine.Length)
