@@ -23,7 +23,7 @@ namespace FTDIDeviceModule
         private int          mWriteTimeOut;
         private int          mBaudRate;
         private UInt32       mLocationId;
-        private IntPtr Port  =  System.IntPtr.Zero;
+        private IntPtr Port  =  IntPtr.Zero;
 
         private AutoResetEvent  eFtdiDataReceived = null;
         private AutoResetEvent  eStopRxThread =  null;
@@ -424,7 +424,7 @@ namespace FTDIDeviceModule
                 StopRxThread();
                 FTD2XXNative.FT_Close(Port);
                 mIsOpen = false;
-                Port = System.IntPtr.Zero;
+                Port = IntPtr.Zero;
             }
         }
         // ------------------------------
@@ -571,11 +571,10 @@ namespace FTDIDeviceModule
                         // The count read here is used as the read length. A count of 0 gives an
                         // empty array and an empty callback.
                         FTD2XXNative.FT_GetStatus(this.Port, out RxBytes, out TxBytes, out EventDWord);
-                        var Data = new byte[RxBytes];
                         // This works only because the read timeout is 0 in continuous mode. Read
                         // throws if fewer bytes arrive than the count, and that exception ends the
                         // thread through the catch below.
-                        Data = Read(RxBytes);
+                        byte[] Data = Read(RxBytes);
                         if (eDataReceived != null)
                         {
                             // The handler runs on the high-priority receive thread, not on the
@@ -588,12 +587,12 @@ namespace FTDIDeviceModule
                         StopRxThread = true;
                     }
                 }
-                HelperLibrary.Singleton<HelperLibrary.Logger>.Instance.Log("tReceiveData: stop rx thread event has been received", HelperLibrary.Logger.LogLevel.INFORMATION);
+                Singleton<Logger>.Instance.Log("tReceiveData: stop rx thread event has been received", Logger.LogLevel.INFORMATION);
 
             }
             catch (Exception ex)
             {
-                HelperLibrary.Singleton<HelperLibrary.Logger>.Instance.Log(ex.ToString(), HelperLibrary.Logger.LogLevel.ERROR);
+                Singleton<Logger>.Instance.Log(ex.ToString(), Logger.LogLevel.ERROR);
             }
         }
         // -------------------------------------------------
