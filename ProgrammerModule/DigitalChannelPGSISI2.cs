@@ -15,8 +15,6 @@ namespace ProgrammerModule
         DIG_CH_RXD1 = 7,
         DIG_CH_TXD1 = 8,
         DIG_CH_PWM0 = 9,
-        DIG_CH_PWM1 = 10,
-        DigitalIoPort0 = DIG_P0, DigitalIoPort8 = DIG_CH_TXD1,
-        DIO_0 = DIG_P0, DIO_8 = DIG_CH_TXD1
+        DIG_CH_PWM1 = 10
     }
 }

@@ -19,7 +19,6 @@ namespace ProgrammerModule
         Width13Bits = 12,
         Width14Bits = 13,
         Width15Bits = 14,
-        Width16Bits = 15,
-        Dw16Bit = Width16Bits, SIZE_16 = Width16Bits
+        Width16Bits = 15
     }
 }

@@ -6,7 +6,6 @@ namespace ProgrammerModule
     public enum SSCType
     {
         Hardware,
-        Software,
-        Motorola = Hardware, MOTOROLA = Hardware
+        Software
     }
 }

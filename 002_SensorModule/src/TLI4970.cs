@@ -189,19 +189,19 @@ public StringValuePair[] svInvert = new StringValuePair[]
 
         private void SetVoltages()
         {
-            DeviceFunction xCmd = new CmdSetVoltageAnalogInout(AnalogInOutChannelPGSISI2.AnalogInputOutput1, 3300);
+            DeviceFunction xCmd = new CmdSetVoltageAnalogInout(AnalogInOutChannelPGSISI2.AN_INOUT2, 3300);
             mProgrammer.AccessFunction(ref xCmd);
-            xCmd = new CmdSetVoltageAnalogInout(AnalogInOutChannelPGSISI2.AnalogInOut3Programming,5000);
+            xCmd = new CmdSetVoltageAnalogInout(AnalogInOutChannelPGSISI2.AN_INOUT4,5000);
             mProgrammer.AccessFunction(ref xCmd);
-            xCmd = new CmdSetVoltageAnalogInout(AnalogInOutChannelPGSISI2.AnalogInOut2Hardtrim,22000);
+            xCmd = new CmdSetVoltageAnalogInout(AnalogInOutChannelPGSISI2.AN_INOUT3,22000);
             mProgrammer.AccessFunction(ref xCmd);
-            xCmd = new CmdSetVoltageAnalogInout(AnalogInOutChannelPGSISI2.AnalogInputOutput0, 3300);
+            xCmd = new CmdSetVoltageAnalogInout(AnalogInOutChannelPGSISI2.AN_INOUT1, 3300);
             mProgrammer.AccessFunction(ref xCmd);
-            // Port 8 is made an output and driven low. The pulse helpers further down rely on it
+            // DIG_CH_TXD1 is made an output and driven low. The pulse helpers further down rely on it
             // starting low.
-            xCmd = new CmdDirectionDigitalPort(DigitalChannelPGSISI2.DigitalIoPort8, true);
+            xCmd = new CmdDirectionDigitalPort(DigitalChannelPGSISI2.DIG_CH_TXD1, true);
             mProgrammer.AccessFunction(ref xCmd);
-            xCmd = new CmdSetDigitalPortPin(DigitalChannelPGSISI2.DigitalIoPort8, false);
+            xCmd = new CmdSetDigitalPortPin(DigitalChannelPGSISI2.DIG_CH_TXD1, false);
             mProgrammer.AccessFunction(ref xCmd);
         }
         private void ConfigMemory()
@@ -222,12 +222,12 @@ public StringValuePair[] svInvert = new StringValuePair[]
             mProgrammer.SSCConfig.AutomaticResetEnable = true;
             mProgrammer.SSCConfig.BaudRate = 3;
             mProgrammer.SSCConfig.BaudrateErrorEnable = true;
-            mProgrammer.SSCConfig.DataWidth = SSCDataWidth.Dw16Bit;
+            mProgrammer.SSCConfig.DataWidth = SSCDataWidth.Width16Bits;
             mProgrammer.SSCConfig.IsMaster = true;
             mProgrammer.SSCConfig.LoopBackEnable = false;
             mProgrammer.SSCConfig.PhaseErrorEnable = true;
             mProgrammer.SSCConfig.ReceiveErrorEnable = true;
-            mProgrammer.SSCConfig.SPIType = SSCType.Motorola;
+            mProgrammer.SSCConfig.SPIType = SSCType.Hardware;
             mProgrammer.SSCConfig.TransmitErrorEnable = true;
         }
 
@@ -247,9 +247,9 @@ public StringValuePair[] svInvert = new StringValuePair[]
             SetVoltages();
 
             // power up
-            DeviceFunction xCmd = new CmdDirectionDigitalPort(DigitalChannelPGSISI2.DigitalIoPort0, true);
+            DeviceFunction xCmd = new CmdDirectionDigitalPort(DigitalChannelPGSISI2.DIG_P0, true);
             mProgrammer.AccessFunction(ref xCmd);
-            xCmd = new CmdSetDigitalPortPin(DigitalChannelPGSISI2.DigitalIoPort0, true);
+            xCmd = new CmdSetDigitalPortPin(DigitalChannelPGSISI2.DIG_P0, true);
             mProgrammer.AccessFunction(ref xCmd);
 
             PowerOn();
@@ -474,8 +474,8 @@ public StringValuePair[] svInvert = new StringValuePair[]
         /// <param name="enable"></param>
         private void EnableVprog(bool enable)
         {
-            // HighRange is required on this channel. PowerOff switches it off with the same range.
-            DeviceFunction xCmd = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AnalogInOut2Hardtrim, enable, AnalogInOutChannelRangePGSISI2.HighRange);
+            // Range_25V is required on this channel. PowerOff switches it off with the same range.
+            DeviceFunction xCmd = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AN_INOUT3, enable, AnalogInOutChannelRangePGSISI2.Range_25V);
             mProgrammer.AccessFunction(ref xCmd);
         }
         public void WriteEEPROMRegister(Memory mCurDisplMem)
@@ -540,16 +540,16 @@ public StringValuePair[] svInvert = new StringValuePair[]
         /// </summary>
         public void PowerOff()
         {
-            DeviceFunction xCmd = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AnalogInputOutput0, false, AnalogInOutChannelRangePGSISI2.LowRange); // input 1
+            DeviceFunction xCmd = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AN_INOUT1, false, AnalogInOutChannelRangePGSISI2.Range_5V); // input 1
             mProgrammer.AccessFunction(ref xCmd);
 
-            xCmd = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AnalogInputOutput1, false, AnalogInOutChannelRangePGSISI2.LowRange); // input 2
+            xCmd = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AN_INOUT2, false, AnalogInOutChannelRangePGSISI2.Range_5V); // input 2
             mProgrammer.AccessFunction(ref xCmd);
 
-            xCmd = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AnalogInOut2Hardtrim, false, AnalogInOutChannelRangePGSISI2.HighRange); // V_prog
+            xCmd = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AN_INOUT3, false, AnalogInOutChannelRangePGSISI2.Range_25V); // V_prog
             mProgrammer.AccessFunction(ref xCmd);
 
-            xCmd = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AnalogInOut3Programming, false, AnalogInOutChannelRangePGSISI2.LowRange); // VDD
+            xCmd = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AN_INOUT4, false, AnalogInOutChannelRangePGSISI2.Range_5V); // VDD
             mProgrammer.AccessFunction(ref xCmd);
 
         }
@@ -558,18 +558,18 @@ public StringValuePair[] svInvert = new StringValuePair[]
         /// </summary>
         public void PowerOn()
         {
-            DeviceFunction xCmd = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AnalogInputOutput1, true, AnalogInOutChannelRangePGSISI2.LowRange); // input 2
+            DeviceFunction xCmd = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AN_INOUT2, true, AnalogInOutChannelRangePGSISI2.Range_5V); // input 2
             mProgrammer.AccessFunction(ref xCmd);
 
             // PowerOn deliberately leaves V_prog off. Only EnableVprog raises it, and only during
             // a burn.
-            xCmd = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AnalogInOut2Hardtrim, false, AnalogInOutChannelRangePGSISI2.HighRange); // V_prog
+            xCmd = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AN_INOUT3, false, AnalogInOutChannelRangePGSISI2.Range_25V); // V_prog
             mProgrammer.AccessFunction(ref xCmd);
 
-            xCmd = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AnalogInOut3Programming, true, AnalogInOutChannelRangePGSISI2.LowRange); // VDD
+            xCmd = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AN_INOUT4, true, AnalogInOutChannelRangePGSISI2.Range_5V); // VDD
             mProgrammer.AccessFunction(ref xCmd);
 
-            xCmd = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AnalogInputOutput0, true, AnalogInOutChannelRangePGSISI2.LowRange); // input 1
+            xCmd = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AN_INOUT1, true, AnalogInOutChannelRangePGSISI2.Range_5V); // input 1
             mProgrammer.AccessFunction(ref xCmd);
 
         }
@@ -622,17 +622,17 @@ public StringValuePair[] svInvert = new StringValuePair[]
 
         public void RaiseStatusErrorPin()
         {
-            // Produces a short high pulse on port 8, which SetVoltages leaves as a low output.
-            DeviceFunction xCmd = new CmdSetDigitalPortPin(DigitalChannelPGSISI2.DigitalIoPort8, true);
+            // Produces a short high pulse on DIG_CH_TXD1, which SetVoltages leaves as a low output.
+            DeviceFunction xCmd = new CmdSetDigitalPortPin(DigitalChannelPGSISI2.DIG_CH_TXD1, true);
             mProgrammer.AccessFunction(ref xCmd);
-            xCmd = new CmdSetDigitalPortPin(DigitalChannelPGSISI2.DigitalIoPort8, false);
+            xCmd = new CmdSetDigitalPortPin(DigitalChannelPGSISI2.DIG_CH_TXD1, false);
             mProgrammer.AccessFunction(ref xCmd);
         }
         public void RiseOutOfRangePin()
         {
-            DeviceFunction xCmd = new CmdSetDigitalPortPin(DigitalChannelPGSISI2.DigitalIoPort8, true);
+            DeviceFunction xCmd = new CmdSetDigitalPortPin(DigitalChannelPGSISI2.DIG_CH_TXD1, true);
             mProgrammer.AccessFunction(ref xCmd);
-            xCmd = new CmdSetDigitalPortPin(DigitalChannelPGSISI2.DigitalIoPort8, false);
+            xCmd = new CmdSetDigitalPortPin(DigitalChannelPGSISI2.DIG_CH_TXD1, false);
             mProgrammer.AccessFunction(ref xCmd);
         }
         public void disableFastReadout()

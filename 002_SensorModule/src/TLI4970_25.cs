@@ -138,26 +138,26 @@ namespace SensorModule
 
         void SetVoltages()
         {
-            DeviceFunction setVio = new CmdSetVoltageAnalogInout(AnalogInOutChannelPGSISI2.AIO_1, 3300);
+            DeviceFunction setVio = new CmdSetVoltageAnalogInout(AnalogInOutChannelPGSISI2.AN_INOUT2, 3300);
             mProgrammer.AccessFunction(ref setVio);
 
-            DeviceFunction setvAout1 = new CmdSetVoltageAnalogInout(AnalogInOutChannelPGSISI2.AIO_3, 5000);
+            DeviceFunction setvAout1 = new CmdSetVoltageAnalogInout(AnalogInOutChannelPGSISI2.AN_INOUT4, 5000);
             mProgrammer.AccessFunction(ref setvAout1);
             
             // Programming voltage is set to 22000 (22 V if the unit is mV, as the 3300 and 5000
             // settings suggest). EnableVprog uses the 25 V range for this reason.
-            DeviceFunction setvProg = new CmdSetVoltageAnalogInout(AnalogInOutChannelPGSISI2.AIO_2, 22000);
+            DeviceFunction setvProg = new CmdSetVoltageAnalogInout(AnalogInOutChannelPGSISI2.AN_INOUT3, 22000);
             mProgrammer.AccessFunction(ref setvProg);
 
-            DeviceFunction setVdsub = new CmdSetVoltageAnalogInout(AnalogInOutChannelPGSISI2.AIO_0, 3300);
+            DeviceFunction setVdsub = new CmdSetVoltageAnalogInout(AnalogInOutChannelPGSISI2.AN_INOUT1, 3300);
             mProgrammer.AccessFunction(ref setVdsub);
 
             // DIO_8 is made an output and driven low. RaiseStatusErrorPin and RiseOutOfRangePin
             // later pulse this same pin high and then low again.
-            DeviceFunction cmdDirectionDDIO8 = new CmdDirectionDigitalPort(DigitalChannelPGSISI2.DIO_8, true);
+            DeviceFunction cmdDirectionDDIO8 = new CmdDirectionDigitalPort(DigitalChannelPGSISI2.DIG_CH_TXD1, true);
             mProgrammer.AccessFunction(ref cmdDirectionDDIO8);
 
-            DeviceFunction cmdEnableProgFan = new CmdSetDigitalPortPin(DigitalChannelPGSISI2.DIO_8, false);
+            DeviceFunction cmdEnableProgFan = new CmdSetDigitalPortPin(DigitalChannelPGSISI2.DIG_CH_TXD1, false);
             mProgrammer.AccessFunction(ref cmdEnableProgFan);
         }
 
@@ -176,12 +176,12 @@ namespace SensorModule
             // 16 SPI protocol name.
             mProgrammer.SSCConfig.BaudRate = 3;
             mProgrammer.SSCConfig.BaudrateErrorEnable = true;
-            mProgrammer.SSCConfig.DataWidth = SSCDataWidth.SIZE_16;
+            mProgrammer.SSCConfig.DataWidth = SSCDataWidth.Width16Bits;
             mProgrammer.SSCConfig.IsMaster = true;
             mProgrammer.SSCConfig.LoopBackEnable = false;
             mProgrammer.SSCConfig.PhaseErrorEnable = true;
             mProgrammer.SSCConfig.ReceiveErrorEnable = true;
-            mProgrammer.SSCConfig.SPIType = SSCType.MOTOROLA;
+            mProgrammer.SSCConfig.SPIType = SSCType.Hardware;
             mProgrammer.SSCConfig.TransmitErrorEnable = true;
         }
 
@@ -202,10 +202,10 @@ namespace SensorModule
             // then is power restored. This way each power-up starts from a known state.
             PowerOff();
             SetVoltages();
-            DeviceFunction setVdddS1 = new CmdDirectionDigitalPort(DigitalChannelPGSISI2.DIO_0, true);
+            DeviceFunction setVdddS1 = new CmdDirectionDigitalPort(DigitalChannelPGSISI2.DIG_P0, true);
             mProgrammer.AccessFunction(ref setVdddS1);
 
-            setVdddS1 = new CmdSetDigitalPortPin(DigitalChannelPGSISI2.DIO_0, true);
+            setVdddS1 = new CmdSetDigitalPortPin(DigitalChannelPGSISI2.DIG_P0, true);
             mProgrammer.AccessFunction(ref setVdddS1);
 
             PowerOn();
@@ -388,7 +388,7 @@ namespace SensorModule
 
         private void EnableVprog(Boolean enable)
         {
-            DeviceFunction enableVprog = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AIO_2, enable, AnalogInOutChannelRangePGSISI2.RANGE_25_V);
+            DeviceFunction enableVprog = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AN_INOUT3, enable, AnalogInOutChannelRangePGSISI2.Range_25V);
             mProgrammer.AccessFunction(ref enableVprog);
         }
 
@@ -446,33 +446,33 @@ namespace SensorModule
 
         public void PowerOff()
         {
-            DeviceFunction enable_vgnd = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AIO_0, false, AnalogInOutChannelRangePGSISI2.RANGE_2_5_V);
+            DeviceFunction enable_vgnd = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AN_INOUT1, false, AnalogInOutChannelRangePGSISI2.Range_5V);
             mProgrammer.AccessFunction(ref enable_vgnd);
 
-            DeviceFunction enable_vdd = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AIO_1, false, AnalogInOutChannelRangePGSISI2.RANGE_2_5_V);
+            DeviceFunction enable_vdd = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AN_INOUT2, false, AnalogInOutChannelRangePGSISI2.Range_5V);
             mProgrammer.AccessFunction(ref enable_vdd);
 
-            DeviceFunction enable_vprog = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AIO_2, false, AnalogInOutChannelRangePGSISI2.RANGE_25_V);
+            DeviceFunction enable_vprog = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AN_INOUT3, false, AnalogInOutChannelRangePGSISI2.Range_25V);
             mProgrammer.AccessFunction(ref enable_vprog);
 
-            DeviceFunction enable_vdsub = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AIO_3, false, AnalogInOutChannelRangePGSISI2.RANGE_2_5_V);
+            DeviceFunction enable_vdsub = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AN_INOUT4, false, AnalogInOutChannelRangePGSISI2.Range_5V);
             mProgrammer.AccessFunction(ref enable_vdsub);
         }
 
         public void PowerOn()
         {
-            DeviceFunction enable_vdd = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AIO_1, true, AnalogInOutChannelRangePGSISI2.RANGE_2_5_V);
+            DeviceFunction enable_vdd = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AN_INOUT2, true, AnalogInOutChannelRangePGSISI2.Range_5V);
             mProgrammer.AccessFunction(ref enable_vdd);
 
             // Programming voltage is explicitly kept off during a normal power-up; only
             // EnableVprog switches it on, inside BurnEEPROM.
-            DeviceFunction enable_vprog = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AIO_2, false, AnalogInOutChannelRangePGSISI2.RANGE_25_V);
+            DeviceFunction enable_vprog = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AN_INOUT3, false, AnalogInOutChannelRangePGSISI2.Range_25V);
             mProgrammer.AccessFunction(ref enable_vprog);
 
-            DeviceFunction enable_vdsub = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AIO_3, true, AnalogInOutChannelRangePGSISI2.RANGE_2_5_V);
+            DeviceFunction enable_vdsub = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AN_INOUT4, true, AnalogInOutChannelRangePGSISI2.Range_5V);
             mProgrammer.AccessFunction(ref enable_vdsub);
 
-            DeviceFunction enable_vgnd = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AIO_0, true, AnalogInOutChannelRangePGSISI2.RANGE_2_5_V);
+            DeviceFunction enable_vgnd = new CmdEnableAnalogInOut(AnalogInOutChannelPGSISI2.AN_INOUT1, true, AnalogInOutChannelRangePGSISI2.Range_5V);
             mProgrammer.AccessFunction(ref enable_vgnd);
         }
 
@@ -513,17 +513,17 @@ namespace SensorModule
 
         public void RaiseStatusErrorPin()
         {
-            DeviceFunction setDio9Low = new CmdSetDigitalPortPin(DigitalChannelPGSISI2.DIO_8, true);
+            DeviceFunction setDio9Low = new CmdSetDigitalPortPin(DigitalChannelPGSISI2.DIG_CH_TXD1, true);
             mProgrammer.AccessFunction(ref setDio9Low);
-            setDio9Low = new CmdSetDigitalPortPin(DigitalChannelPGSISI2.DIO_8, false);
+            setDio9Low = new CmdSetDigitalPortPin(DigitalChannelPGSISI2.DIG_CH_TXD1, false);
             mProgrammer.AccessFunction(ref setDio9Low);
         }
 
         public void RiseOutOfRangePin()
         {
-            DeviceFunction setDio9Low = new CmdSetDigitalPortPin(DigitalChannelPGSISI2.DIO_8, true);
+            DeviceFunction setDio9Low = new CmdSetDigitalPortPin(DigitalChannelPGSISI2.DIG_CH_TXD1, true);
             mProgrammer.AccessFunction(ref setDio9Low);
-            setDio9Low = new CmdSetDigitalPortPin(DigitalChannelPGSISI2.DIO_8, false);
+            setDio9Low = new CmdSetDigitalPortPin(DigitalChannelPGSISI2.DIG_CH_TXD1, false);
             mProgrammer.AccessFunction(ref setDio9Low);
         }
 
