@@ -71,7 +71,7 @@ namespace ProgrammerModule
                 // Unlike FirmwareInterface, a bad status here only warns and the reply is still
                 // read.
                 if (s != 1)
-                    mLog.Log("Status Byte is not 1", HelperLibrary.Logger.LogLevel.WARNING);
+                    mLog.Log("Status Byte is not 1", Logger.LogLevel.WARNING);
                 dataIn.AddRange(mFtdiDevice.Read(l));
             }
         }
@@ -83,7 +83,7 @@ namespace ProgrammerModule
         private void BootStage1(List<byte> bootLoaderData)
         {
             mFtdiDevice.Write(bootLoaderData.GetRange(0, mConfig.BlFirstStageSize).ToArray());
-            mLog.Log("Bootloader: First Stage", HelperLibrary.Logger.LogLevel.INFORMATION);
+            mLog.Log("Bootloader: First Stage", Logger.LogLevel.INFORMATION);
 
             int firstB = mFtdiDevice.Read();
             if (firstB != mConfig.BlFirstBootCode)
@@ -97,7 +97,7 @@ namespace ProgrammerModule
         private void BootStage2(List<byte> bootLoaderData)
         {
             mFtdiDevice.Write(bootLoaderData.GetRange(mConfig.BlFirstStageSize, bootLoaderData.Count - mConfig.BlFirstStageSize).ToArray());
-            mLog.Log("Bootloader: Second Stage", HelperLibrary.Logger.LogLevel.INFORMATION);
+            mLog.Log("Bootloader: Second Stage", Logger.LogLevel.INFORMATION);
 
             Thread.Sleep(mConfig.BlSecondStageWaitTime);
 
@@ -112,7 +112,7 @@ namespace ProgrammerModule
         /// </summary>
         private void BootStage3()
         {
-            mLog.Log("Bootloader: Third Stage", HelperLibrary.Logger.LogLevel.INFORMATION);
+            mLog.Log("Bootloader: Third Stage", Logger.LogLevel.INFORMATION);
 
             int firstB = mFtdiDevice.Read();
             if (firstB != mConfig.BlThirdBootCode)
@@ -123,7 +123,7 @@ namespace ProgrammerModule
         {
             if (mIsOpen && !mFirmwareStarted)
             {
-                mLog.Log("Starting Bootstraploader", HelperLibrary.Logger.LogLevel.INFORMATION);
+                mLog.Log("Starting Bootstraploader", Logger.LogLevel.INFORMATION);
                 Date date = new Date();
                 List<byte> bootLoaderData = new List<byte>();
                 if (!mHfpars.OpenFile(bootloaderFileName))
@@ -154,7 +154,7 @@ namespace ProgrammerModule
         {
             if (mIsOpen && !mFirmwareStarted)
             {
-                mLog.Log("Checking firmware", HelperLibrary.Logger.LogLevel.INFORMATION);
+                mLog.Log("Checking firmware", Logger.LogLevel.INFORMATION);
                 List<byte> dataOut = new List<byte>();
                 byte[] byteData = new byte[0];
 
@@ -167,7 +167,7 @@ namespace ProgrammerModule
                 ushort crc = ByteConversions.ToUint16(dataOut[1], dataOut[0]);
                 if (crc != crcval)
                 {
-                    mLog.Log("Firmware CRC missmach", HelperLibrary.Logger.LogLevel.INFORMATION);
+                    mLog.Log("Firmware CRC missmach", Logger.LogLevel.INFORMATION);
                     return false;
                 }
 
@@ -181,7 +181,7 @@ namespace ProgrammerModule
 
                 if (!(dataOut[0] == mConfig.FirstValidityByte && dataOut[1] == mConfig.SecondValidityByte))
                 {
-                    mLog.Log("Firmware not valid", HelperLibrary.Logger.LogLevel.WARNING);
+                    mLog.Log("Firmware not valid", Logger.LogLevel.WARNING);
                     return false;
                 }
 
@@ -199,7 +199,7 @@ namespace ProgrammerModule
 
                 if (flashDate != date)
                 {
-                    mLog.Log("Firmware different date", HelperLibrary.Logger.LogLevel.INFORMATION);
+                    mLog.Log("Firmware different date", Logger.LogLevel.INFORMATION);
                     return false;
                 }
             }
@@ -214,7 +214,7 @@ namespace ProgrammerModule
         {
             if (mIsOpen && !mFirmwareStarted)
             {
-                mLog.Log("Starting Firmware", HelperLibrary.Logger.LogLevel.INFORMATION);
+                mLog.Log("Starting Firmware", Logger.LogLevel.INFORMATION);
                 byte[] byteDat = new byte[] { mConfig.FirstValidityByte, mConfig.SecondValidityByte };
                 List<byte> dataIn = new List<byte>();
                 SendToBootloader(mConfig.BlCmdLaunchFlashProgram, byteDat, ref dataIn);
@@ -262,7 +262,7 @@ namespace ProgrammerModule
                     int val = mFtdiDevice.Read();
                     if (mConfig.BlBootID != val)
                     {
-                        mLog.Log("Wrong Boot ID",HelperLibrary.Logger.LogLevel.ERROR);
+                        mLog.Log("Wrong Boot ID",Logger.LogLevel.ERROR);
                         mFtdiDevice.Close();
                         throw new LoggedException("Wrong Boot ID: "+mFtdiDevice.SerialNumber);
                     }
@@ -282,12 +282,12 @@ namespace ProgrammerModule
         /// only if the stored image differs or SuppressBoot is set. It then starts the firmware and
         /// loads the command codes. Progress runs 0, 50, then 50 to 100 while flashing.
         /// </summary>
-        public override void ConfigureProgrammerForDevice(string daugtherBoardPath)
+        public override void ConfigureProgrammerForDevice(string daughterBoardPath)
         {
 
             if (IsOpen && !mFirmwareStarted)
             {
-                mDaughterboardPath = daugtherBoardPath;
+                mDaughterboardPath = daughterBoardPath;
                 if (!mHfpars.OpenFile(mDaughterboardPath + mConfig.FirmwareFileName))
                     throw new LoggedException("Can not find " + mDaughterboardPath + mConfig.FirmwareFileName);
                 Date date = new Date();
@@ -367,7 +367,7 @@ namespace ProgrammerModule
                     // The written image is read back through the same checks; a mismatch is fatal.
                     if (!CheckFirmware(date, crcval))
                     {
-                        mLog.Log("PGSISI2: Burning EEProm not successful", HelperLibrary.Logger.LogLevel.CRITICAL_ERROR);
+                        mLog.Log("PGSISI2: Burning EEProm not successful", Logger.LogLevel.CRITICAL_ERROR);
                         throw new LoggedException("BurningEEProm not successful");
                     }
 
@@ -383,7 +383,7 @@ namespace ProgrammerModule
                 mLog.Log("Bootloader completed", Logger.LogLevel.INFORMATION);
                 
                 // GetError and CloseConnection rely on the codes read here.
-                GetCommandCodes(daugtherBoardPath + mConfig.DefFileName);
+                GetCommandCodes(daughterBoardPath + mConfig.DefFileName);
                 mLog.Log("PGSISI2 Firmware: " + getFirmwareVersion(), Logger.LogLevel.INFORMATION);
             }
             else
@@ -446,8 +446,7 @@ namespace ProgrammerModule
                 throw new LoggedException("Pgsisi2.cs GetError: Lenght of data wrong");
             }
 
-            UInt16 erro = ByteConversions.ToUint16(dataIn[1], dataIn[0]);
-            return erro;
+            return ByteConversions.ToUint16(dataIn[1], dataIn[0]);
         }
 
         public override string ToString()
@@ -545,7 +544,7 @@ namespace ProgrammerModule
 
             mFtdiDevice.Reset();
 
-            mFtdiDevice.BaudRate = 57600;
+            mFtdiDevice.BaudRate = Pgsisi2Config.cBlBaudRate;
             OpenConnection();
             ConfigureProgrammerForDevice(mDaughterboardPath);
         }

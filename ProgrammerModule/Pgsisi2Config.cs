@@ -159,7 +159,7 @@ namespace ProgrammerModule
 			SSCConfig.AutomaticResetEnable	= true;
 			// Raw divider value like in UWLinkConfig, paired here with 16-bit words instead of
 			// 8-bit.
-			SSCConfig.BaudRate				= 19; 
+			SSCConfig.BaudRate				= (ushort)SSCBaudRate.PGSISI2.Baud1Mbits;
 			SSCConfig.BaudrateErrorEnable	= true;
 			SSCConfig.DataWidth				= SSCDataWidth.Width16Bits;
 			SSCConfig.IsMaster			    = true;

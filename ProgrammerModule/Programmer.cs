@@ -78,7 +78,7 @@ namespace ProgrammerModule
 
 		public abstract void CloseConnection();
 
-		public abstract void ConfigureProgrammerForDevice(string daugtherBoardPath);
+		public abstract void ConfigureProgrammerForDevice(string daughterBoardPath);
 
 		/// <summary>
 		/// Only this constructor sets mLog; with the others, the failure branch of AccessFunction

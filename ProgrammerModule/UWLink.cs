@@ -172,7 +172,7 @@ namespace ProgrammerModule
         private void StartFirmware()
         {
             // The only step that starts the UWLink firmware.
-            mSpdConfig.setControlBus((byte)0x02, (byte)0x02);
+            mSpdConfig.setControlBus(0x02, 0x02);
         }
 
         public override void Reset()

@@ -40,7 +40,7 @@ namespace ProgrammerModule
 			SSCConfig.AutomaticResetEnable	= true;
 			// Written as a raw divider value for the serial bus clock, not a rate in bits per
 			// second.
-			SSCConfig.BaudRate				= 11; 
+			SSCConfig.BaudRate				= (ushort)SSCBaudRate.UWLink.Baud1Mbits;
 			SSCConfig.BaudrateErrorEnable	= true;
 			SSCConfig.DataWidth				= SSCDataWidth.Width8Bits;
 			SSCConfig.IsMaster			    = true;

@@ -11,7 +11,7 @@ namespace ProgrammerModule
     /// </summary>
     public class XMC2GO : Programmer
     {
-        private System.IO.Ports.SerialPort mPort;
+        private SerialPort mPort;
 
         /// <summary>
         /// Holds up to ten found port names; unused entries stay null.
@@ -19,7 +19,7 @@ namespace ProgrammerModule
         string[] availableComPorts = new string[10];
         public XMC2GO() 
         {
-            mPort = new System.IO.Ports.SerialPort();
+            mPort = new SerialPort();
         }
 
         public XMC2GO(SerialPort port) 
@@ -28,7 +28,7 @@ namespace ProgrammerModule
         }
         public XMC2GO(string port) 
         {
-            mPort = new System.IO.Ports.SerialPort();
+            mPort = new SerialPort();
             mPort.PortName = port;
         }
 
@@ -52,7 +52,7 @@ namespace ProgrammerModule
             {
                 resetAvailableComPorts();
                 
-                String[] myPorts = System.IO.Ports.SerialPort.GetPortNames();
+                String[] myPorts = SerialPort.GetPortNames();
                 Byte[] checkValue = new Byte[1];
                 int comCount = 0;
 
@@ -148,7 +148,7 @@ namespace ProgrammerModule
             }
             catch (Exception ex)
             {
-                if (ex.Message.ToString().Contains("denied")) // if port is already in use (open)
+                if (ex.Message.Contains("denied")) // if port is already in use (open)
                     return true;
                 else // if port is not in use and XMC2Go is not connected
                     return false;
@@ -173,7 +173,7 @@ namespace ProgrammerModule
         {
         }
 
-        public override void ConfigureProgrammerForDevice(string daugtherBoardPath)
+        public override void ConfigureProgrammerForDevice(string daughterBoardPath)
         {
             throw new NotSupportedException();
         }

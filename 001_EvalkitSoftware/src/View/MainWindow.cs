@@ -931,8 +931,8 @@ namespace EvalkitSoftware.View
         /// Configures the programmer for the daughter board while the
         /// progress window is shown.
         /// </summary>
-        /// <param name="daugtherBoardPath"></param>
-        private void ConfigProgrammer(string daugtherBoardPath)
+        /// <param name="daughterBoardPath"></param>
+        private void ConfigProgrammer(string daughterBoardPath)
         {
             //At Startup configure the Programmer 
             //Step 1
@@ -944,7 +944,7 @@ namespace EvalkitSoftware.View
                 // upload starts sending progress events.
                 Thread ProgressThread = new Thread(new ThreadStart(tRunProgressWindow));
                 ProgressThread.Start();
-                ConfigureProgrammer(daugtherBoardPath);
+                ConfigureProgrammer(daughterBoardPath);
 
                 // firmware upload completed, Close the Progress Window
                 mProgress.CloseProgressWindow();
@@ -967,12 +967,12 @@ namespace EvalkitSoftware.View
         /// <summary>
         /// Configures the programmer
         /// </summary>
-        /// <param name="daugtherBoardPath"></param>
-        private void ConfigureProgrammer(string daugtherBoardPath)
+        /// <param name="daughterBoardPath"></param>
+        private void ConfigureProgrammer(string daughterBoardPath)
         {
             mLog.Log("Configuring Firmware", Logger.LogLevel.INFORMATION);
             //configure the Programmer which doesn't need any further configuration.
-            mProgrammer.ConfigureProgrammerForDevice(daugtherBoardPath);
+            mProgrammer.ConfigureProgrammerForDevice(daughterBoardPath);
         }
 
         /// <summary>
