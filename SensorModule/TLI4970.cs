@@ -11,6 +11,7 @@ using SensorModule.Config;
 using SensorModule.ProgrammerFunctions;
 using FTDIDeviceModule;
 using SensorModule.TLI2GoKIT;
+using SensorModule.TLI2GoKIT.Views;
 using System.Threading;
 
 namespace SensorModule
@@ -21,7 +22,7 @@ namespace SensorModule
     /// over a serial link through com. Each method uses only one of the two, so calling a method of
     /// the other back end hits an unset field.
     /// </summary>
-    public class TLI4970 : TLI2GoKIT.Sensor
+    public class TLI4970 : Sensor
     {
         public const string SensorType = "TLx4970-D050Tx";
         public const string cProtocol = "16 SPI";
@@ -89,14 +90,14 @@ namespace SensorModule
 
 public StringValuePair[] svInvert = new StringValuePair[]
         {
-            new StringValuePair("No",(ushort)(0x0)),
-            new StringValuePair("Yes",(ushort)(0x1))
+            new StringValuePair("No", 0x0),
+            new StringValuePair("Yes", 0x1)
         };
 
        public StringValuePair[] svPR = new StringValuePair[]
         {
-            new StringValuePair("Off",(ushort)(0x0)),
-            new StringValuePair("On",(ushort)(0x1))
+            new StringValuePair("Off", 0x0),
+            new StringValuePair("On", 0x1)
         };
        /// <summary>
        /// "---" carries 10, which is outside the 0..9 codes the real cutoff entries use, so it can
@@ -104,68 +105,68 @@ public StringValuePair[] svInvert = new StringValuePair[]
        /// </summary>
        public StringValuePair[] svLpSetting = new StringValuePair[]
         {
-           new StringValuePair("---",(ushort)10),
-            new StringValuePair("18 kHz",(ushort)(0x8)),
-            new StringValuePair("10 kHz",(ushort)(0x9)),
-            new StringValuePair("6.9 kHz",(ushort)(0x0)),
-            new StringValuePair("5.2 kHz",(ushort)(0x1)),
-            new StringValuePair("2.4 kHz",(ushort)(0x2)),
-            new StringValuePair("1.1 kHz",(ushort)(0x3)),
-            new StringValuePair("530 Hz",(ushort)(0x4)),
-            new StringValuePair("260 Hz",(ushort)(0x5)),
-            new StringValuePair("130 Hz",(ushort)(0x6)),
-            new StringValuePair("70 Hz",(ushort)(0x7))
+           new StringValuePair("---", 10),
+            new StringValuePair("18 kHz", 0x8),
+            new StringValuePair("10 kHz", 0x9),
+            new StringValuePair("6.9 kHz", 0x0),
+            new StringValuePair("5.2 kHz", 0x1),
+            new StringValuePair("2.4 kHz", 0x2),
+            new StringValuePair("1.1 kHz", 0x3),
+            new StringValuePair("530 Hz", 0x4),
+            new StringValuePair("260 Hz", 0x5),
+            new StringValuePair("130 Hz", 0x6),
+            new StringValuePair("70 Hz", 0x7)
         };
 
        public StringValuePair[] svOCDOff = new StringValuePair[]
         {
-            new StringValuePair("OCD Enabled",(ushort)(0x0)),
-            new StringValuePair("OCD Disabled",(ushort)(0x1))
+            new StringValuePair("OCD Enabled", 0x0),
+            new StringValuePair("OCD Disabled", 0x1)
         };
 
        public StringValuePair[] svSR_DIO = new StringValuePair[]
         {
-            new StringValuePair("Off",(ushort)(0x0)),
-            new StringValuePair("1",(ushort)(0x1)),
-            new StringValuePair("2",(ushort)(0x2)),
-            new StringValuePair("Max",(ushort)(0x3))
+            new StringValuePair("Off", 0x0),
+            new StringValuePair("1", 0x1),
+            new StringValuePair("2", 0x2),
+            new StringValuePair("Max", 0x3)
         };
 
        public StringValuePair[] svSR_OCD = new StringValuePair[]
         {
-            new StringValuePair("Off",(ushort)(0x0)),
-            new StringValuePair("1",(ushort)(0x1)),
-            new StringValuePair("2",(ushort)(0x2)),
-            new StringValuePair("Max",(ushort)(0x3))
+            new StringValuePair("Off", 0x0),
+            new StringValuePair("1", 0x1),
+            new StringValuePair("2", 0x2),
+            new StringValuePair("Max", 0x3)
         };
 
        public StringValuePair[] svOCD_PP = new StringValuePair[]
         {
-            new StringValuePair("Disabled",(ushort)(0x0)),
-            new StringValuePair("Enabled",(ushort)(0x1))
+            new StringValuePair("Disabled", 0x0),
+            new StringValuePair("Enabled", 0x1)
         };
        public StringValuePair[] svIC_STAT = new StringValuePair[]
         {
-            new StringValuePair("Scrapped",(ushort)(0x0)),
-            new StringValuePair("Productive",(ushort)(0x1)),
-            new StringValuePair("BE Tested and Trimmed",(ushort)(0x2)),
-            new StringValuePair("BE Tested and not Trimmed",(ushort)(0x3)),
-            new StringValuePair("Prod. FE Trimmed",(ushort)(0x4)),
-            new StringValuePair("Temp. FE Trimmed",(ushort)(0x5)),
-            new StringValuePair("FE Tested and not Trimmed",(ushort)(0x6)),
-            new StringValuePair("Untrimmed",(ushort)(0x7))
+            new StringValuePair("Scrapped", 0x0),
+            new StringValuePair("Productive", 0x1),
+            new StringValuePair("BE Tested and Trimmed", 0x2),
+            new StringValuePair("BE Tested and not Trimmed", 0x3),
+            new StringValuePair("Prod. FE Trimmed", 0x4),
+            new StringValuePair("Temp. FE Trimmed", 0x5),
+            new StringValuePair("FE Tested and not Trimmed", 0x6),
+            new StringValuePair("Untrimmed", 0x7)
         };
        public StringValuePair[] svUSR_Lock = new StringValuePair[]
         {
-            new StringValuePair("Unlocked",(ushort)(0x0)),
-            new StringValuePair("Locked",(ushort)(0x1))
+            new StringValuePair("Unlocked", 0x0),
+            new StringValuePair("Locked", 0x1)
         };
        public StringValuePair[] svSampleRates = new StringValuePair[]
         {
-            new StringValuePair("41.7 kSamples/s",(ushort)0),
-            new StringValuePair("10 kSamples/s",(ushort)100),
-            new StringValuePair("1 kSamples/s",(ushort)1000),
-            new StringValuePair("100 Samples/s",(ushort)10000),
+            new StringValuePair("41.7 kSamples/s", 0),
+            new StringValuePair("10 kSamples/s", 100),
+            new StringValuePair("1 kSamples/s", 1000),
+            new StringValuePair("100 Samples/s", 10000),
             new StringValuePair("10 Samples/s",100000)
         };
         #endregion
@@ -220,7 +221,7 @@ public StringValuePair[] svInvert = new StringValuePair[]
         private void ConfigureSpi()
         {
             mProgrammer.SSCConfig.AutomaticResetEnable = true;
-            mProgrammer.SSCConfig.BaudRate = 3;
+            mProgrammer.SSCConfig.BaudRate = (ushort)SSCBaudRate.PGSISI2.Baud5Mbits;
             mProgrammer.SSCConfig.BaudrateErrorEnable = true;
             mProgrammer.SSCConfig.DataWidth = SSCDataWidth.Width16Bits;
             mProgrammer.SSCConfig.IsMaster = true;
@@ -275,12 +276,12 @@ public StringValuePair[] svInvert = new StringValuePair[]
                 xSerialCmd = new CmdHighSpeed();
                 // Switches the programmer link to 1,250,000 baud for streaming. Passing false
                 // returns it to 57,600.
-                mProgrammer.Baudrate(ref xSerialCmd, 1250000);
+                mProgrammer.Baudrate(ref xSerialCmd, FTDIDevice.FT_BAUD_1_25MBIT);
             }
             else
             {
                 xSerialCmd = new CmdNormalSpeed();
-                mProgrammer.Baudrate(ref xSerialCmd, 57600);
+                mProgrammer.Baudrate(ref xSerialCmd, FTDIDevice.FT_BAUD_57600);
             }
         }
 
@@ -321,16 +322,16 @@ public StringValuePair[] svInvert = new StringValuePair[]
             Powerup();
             // Opens the register access sequence. BurnEEPROM uses the same opening and closing
             // pair, and the two words should stay paired.
-            SiciWrite((ushort)0xAABF);
+            SiciWrite(0xAABF);
             foreach (MemoryLine xLine in EEPROM.MemoryContent)
             {
                 // Every register named in the memory map is read and stored in place, so EEPROM
                 // always mirrors the chip after this call.
-                xLine.SetLine(ReadRegister(System.Convert.ToUInt16(xLine.Address)));
+                xLine.SetLine(ReadRegister(Convert.ToUInt16(xLine.Address)));
             }
             
             // Closes the sequence that 0xAABF opened.
-            SiciWrite((ushort)0x8021);
+            SiciWrite(0x8021);
 
         }
         /// <summary>
@@ -343,7 +344,7 @@ public StringValuePair[] svInvert = new StringValuePair[]
             // The shift binds tighter than the OR, so the masked address lands in bits 8..13 under
             // the read flag. For address 0x05 the first word is 0x8500. The trailing 0 word clocks
             // out the reply, which is what gets returned.
-            return SiciWrite(new ushort[] { System.Convert.ToUInt16(0x8000 | (0x3F & address) << 8), 0 });
+            return SiciWrite(new ushort[] { Convert.ToUInt16(0x8000 | (0x3F & address) << 8), 0 });
         }
         /// <summary>
         /// Write value to register on given address
@@ -355,7 +356,7 @@ public StringValuePair[] svInvert = new StringValuePair[]
         {
             // Same layout as a read, but bit 0 is set to mark a write. Address 0x05 gives 0x8501,
             // followed by the value word.
-            ushort[] xFrame = new ushort[] {System.Convert.ToUInt16(0x8001 | (0x3F & address) << 8) , value };
+            ushort[] xFrame = new ushort[] {Convert.ToUInt16(0x8001 | (0x3F & address) << 8) , value };
             return SiciWrite(xFrame);
         }
         /// <summary>
@@ -396,8 +397,8 @@ public StringValuePair[] svInvert = new StringValuePair[]
             // reload registers, program ones, drop Vprog, then verify. The registers are written
             // again after the second refresh so that the ones pass programs the same content as
             // the zeros pass.
-            SiciWrite((ushort)0xAABF);
-            SiciWrite((ushort)cCmdRefresh);
+            SiciWrite(0xAABF);
+            SiciWrite(cCmdRefresh);
             WriteEEPROMRegister(mCurDisplMem);
 
             EnableVprog(true);
@@ -406,7 +407,7 @@ public StringValuePair[] svInvert = new StringValuePair[]
             // Each programming pass gets 300 ms with Vprog applied before the next command.
             Thread.Sleep(300);
 
-            SiciWrite((ushort)cCmdRefresh);
+            SiciWrite(cCmdRefresh);
             WriteEEPROMRegister(mCurDisplMem);
             SiciWrite(cIntelligentProgOnes);
 
@@ -415,7 +416,7 @@ public StringValuePair[] svInvert = new StringValuePair[]
             // result is read.
             EnableVprog(false);
             checkIterations();
-            SiciWrite((ushort)0x8021);
+            SiciWrite(0x8021);
         }
         /// <summary>
         /// Lock the EEPROM: sets the USR_LOCK block of the sensor's EEPROM and burns it
@@ -431,10 +432,10 @@ public StringValuePair[] svInvert = new StringValuePair[]
         }
         private void checkIterations()
         {
-            SiciWrite((ushort)0xA900);
+            SiciWrite(0xA900);
             // Keeps bits 8..14 as a 7-bit count. A reply of 0x7F00 gives 127, the all-ones value;
             // any other count sets iterations.
-            ushort newData = (ushort)((SiciWrite((ushort)0) & 0x7F00) >> 8);
+            ushort newData = (ushort)((SiciWrite(0) & 0x7F00) >> 8);
             if(newData != 127)
             {
                 iterations = true;
@@ -482,7 +483,7 @@ public StringValuePair[] svInvert = new StringValuePair[]
         {
             foreach (MemoryLine xLine in mCurDisplMem.MemoryContent)
             {
-                WriteRegister(System.Convert.ToUInt16(xLine.Address), System.Convert.ToUInt16(xLine.GetLine()));
+                WriteRegister(Convert.ToUInt16(xLine.Address), Convert.ToUInt16(xLine.GetLine()));
             }
         }
 
@@ -492,9 +493,9 @@ public StringValuePair[] svInvert = new StringValuePair[]
           
             // Assembles a 48-bit ID from three 16-bit blocks, lowest first. Blocks 0x0001, 0x0002,
             // 0x0003 give 0x000300020001.
-            lRet = System.Convert.ToUInt64(EEPROM.FindBlock("CHIP_ID_0").Value);
-            lRet += System.Convert.ToUInt64(EEPROM.FindBlock("CHIP_ID_1").Value) << 16;
-            lRet += System.Convert.ToUInt64(EEPROM.FindBlock("CHIP_ID_2").Value) << 32;
+            lRet = Convert.ToUInt64(EEPROM.FindBlock("CHIP_ID_0").Value);
+            lRet += Convert.ToUInt64(EEPROM.FindBlock("CHIP_ID_1").Value) << 16;
+            lRet += Convert.ToUInt64(EEPROM.FindBlock("CHIP_ID_2").Value) << 32;
  
             return lRet;
         }
@@ -502,7 +503,7 @@ public StringValuePair[] svInvert = new StringValuePair[]
         public ushort ConvertOVCLRegisterToAmpere(ushort registerOvcl)
         {
             // One register step is 3 A, so register 10 reads as 30 A.
-            return System.Convert.ToUInt16(registerOvcl*3);
+            return Convert.ToUInt16(registerOvcl*3);
         }
         /// <summary>
         /// Convert ampere value to register value
@@ -512,7 +513,7 @@ public StringValuePair[] svInvert = new StringValuePair[]
         public ushort ConvertOVCLAmpereToRegister(ushort registerOvcl)
         {
             // Integer division truncates: 10 A becomes register 3, which reads back as 9 A.
-            return System.Convert.ToUInt16(registerOvcl/3);
+            return Convert.ToUInt16(registerOvcl/3);
         }
 
         public ushort ConvertOVCFRegisterToNanoseconds(ushort registerOvcf)
@@ -522,7 +523,7 @@ public StringValuePair[] svInvert = new StringValuePair[]
             }
             // Register 1 is 150 ns, and each further step adds 100 ns, so register 3 is 350 ns.
             // Register 0 means 0.
-            return System.Convert.ToUInt16(150 + 100 * (registerOvcf - 1d));
+            return Convert.ToUInt16(150 + 100 * (registerOvcf - 1d));
         }
 
         public ushort ConvertOVCFnanosecondsToRegister(ushort time)
@@ -532,7 +533,7 @@ public StringValuePair[] svInvert = new StringValuePair[]
             }
             // Picks the largest register whose time does not exceed the input. 150 gives 1, 249
             // gives 1 (150 ns), and 250 gives 2 (250 ns). Anything under 150 gives 0.
-            return System.Convert.ToUInt16(Math.Ceiling(System.Convert.ToDouble(((time) - 150d + 1) / 100d)));
+            return Convert.ToUInt16(Math.Ceiling(Convert.ToDouble(((time) - 150d + 1) / 100d)));
         }
 
         /// <summary>
@@ -581,7 +582,7 @@ public StringValuePair[] svInvert = new StringValuePair[]
         {
             DeviceFunction cmd = new CmdFirmwareVersion();
             mProgrammer.AccessFunction(ref cmd);
-            System.Text.ASCIIEncoding encoding = new System.Text.ASCIIEncoding();    // Used to get correct string from byte array
+            ASCIIEncoding encoding = new ASCIIEncoding();    // Used to get correct string from byte array
             // Bytes are read as ASCII, so any non-ASCII byte comes out as '?'.
             return encoding.GetString(cmd.DataIn.ToArray());
         }
@@ -655,7 +656,7 @@ public StringValuePair[] svInvert = new StringValuePair[]
         {
             com.sendByte(0x06);
             // The 500 ms pause gives the board time to stop streaming before the next command.
-            System.Threading.Thread.Sleep(500);
+            Thread.Sleep(500);
         }
         public void disableDataReceivedHandler()
         {
@@ -669,18 +670,18 @@ public StringValuePair[] svInvert = new StringValuePair[]
             // byte and 0x05. Only the low byte of samplingRate is sent. The return value is always
             // 0x0A and does not depend on the reply.
             com.sendByte(0x06);
-            System.Threading.Thread.Sleep(1000);
+            Thread.Sleep(1000);
             com.sendByte(0x1C);//Send command byte
-            System.Threading.Thread.Sleep(1);
+            Thread.Sleep(1);
             com.sendByte((byte)samplingRate);
-            System.Threading.Thread.Sleep(10);
+            Thread.Sleep(10);
             com.sendByte(0x05);
             return 0x0A;
         }
         public override short ReadCurrentSICI()
         {
             com.sendCommand(CommandsEnum.command.ReadCurrentSICI, 1);
-            System.Threading.Thread.Sleep(5);
+            Thread.Sleep(5);
             // Any other reply is treated as a failed read. The buffers are flushed and 0x4000 is
             // returned, a value that a shifted 14-bit reading (-8192..8191) can never reach.
             if (com.getUARTCommand() == (int)CommandsEnum.UARTCommands.SiCIcurrentMSB)
@@ -690,7 +691,7 @@ public StringValuePair[] svInvert = new StringValuePair[]
                 currentValueSICI = (short)(currentValueSICI >> 2);
                 return currentValueSICI;
             }
-            else { com.clearUartCommand(); com.discartBuffers(); System.Threading.Thread.Sleep(10); return 0x4000; }
+            else { com.clearUartCommand(); com.discardBuffers(); Thread.Sleep(10); return 0x4000; }
         }
         public override float currentValueInAmpsFromSICI(int input)
         {
@@ -716,7 +717,7 @@ public StringValuePair[] svInvert = new StringValuePair[]
                 else
                 {
                     // XMC4400-688 Transferfunction
-                    inAmps = inAmps = (temp - 4096) / 160f;
+                    inAmps = (temp - 4096) / 160f;
                 } 
                 return inAmps;
             }
@@ -746,9 +747,9 @@ public StringValuePair[] svInvert = new StringValuePair[]
             for (ushort j = 0; j < 10; j++)
             {
                 com.clearUartCommand();
-                com.discartBuffers();
+                com.discardBuffers();
                 com.sendCommand(CommandsEnum.command.ReadRegister, (byte)reg);
-                System.Threading.Thread.Sleep(100);
+                Thread.Sleep(100);
 
                 if (com.getUARTCommand() == (int)CommandsEnum.UARTCommands.ReadingSuccesfulData)
                 {
@@ -808,9 +809,9 @@ public StringValuePair[] svInvert = new StringValuePair[]
         {
             ulong lRet = 0;
             
-            lRet = System.Convert.ToUInt64(EEPROM.FindBlock("CHIP_ID_0").Value);
-            lRet += System.Convert.ToUInt64(EEPROM.FindBlock("CHIP_ID_1").Value) << 16;
-            lRet += System.Convert.ToUInt64(EEPROM.FindBlock("CHIP_ID_2").Value) << 32;
+            lRet = Convert.ToUInt64(EEPROM.FindBlock("CHIP_ID_0").Value);
+            lRet += Convert.ToUInt64(EEPROM.FindBlock("CHIP_ID_1").Value) << 16;
+            lRet += Convert.ToUInt64(EEPROM.FindBlock("CHIP_ID_2").Value) << 32;
             // X012 pads to 12 hex digits, the full 48-bit width.
             String lsRet = "0x" + string.Format("{0:X012}", lRet);
             return lsRet;
@@ -825,7 +826,6 @@ public StringValuePair[] svInvert = new StringValuePair[]
         {
             int timeOutLimit = 5;
             int timeout = 0;
-            ushort result = 0;//SICI Readback to check if values are written correctly
             byte[] siciData = new byte[2];
             // The word is sent high byte first: 0x1234 goes out as 0x12 then 0x34.
             siciData[0] = (byte)((data & 0xFF00) >> 8);
@@ -835,16 +835,14 @@ public StringValuePair[] svInvert = new StringValuePair[]
             while (timeout < timeOutLimit)
             {
                 com.sendCommand(CommandsEnum.command.siciCommand, 1);
-                System.Threading.Thread.Sleep(20);
+                Thread.Sleep(20);
                 com.sendByte(siciData[0]);
-                System.Threading.Thread.Sleep(20);
+                Thread.Sleep(20);
                 com.sendByte(siciData[1]);
-                System.Threading.Thread.Sleep(20);
+                Thread.Sleep(20);
                 if (com.getUARTCommand() == (int)CommandsEnum.UARTCommands.siciData)
                 {
-                    int value = com.getResult();
-                    result = (ushort)value;
-                    return result;
+                    return (ushort)com.getResult();
                 }
                 timeout = timeout + 1;
             }
@@ -856,10 +854,10 @@ public StringValuePair[] svInvert = new StringValuePair[]
             int timeOutLimit = 5;
             while (timeout < timeOutLimit)
             {
-                com.discartBuffers();
+                com.discardBuffers();
                 com.clearUartCommand();
                 com.sendCommand(CommandsEnum.command.FWVersion, 1);
-                System.Threading.Thread.Sleep(20);
+                Thread.Sleep(20);
                 if (com.getUARTCommand() == (int)CommandsEnum.UARTCommands.fwVersion)
                 {
                     ushort fwRaw = (ushort)com.getResult();
@@ -881,13 +879,13 @@ public StringValuePair[] svInvert = new StringValuePair[]
         {
             for (int i = 0; i < 5; i++)
             {
-                com.discartBuffers();
+                com.discardBuffers();
             }
         }
         public override void changeTiming(ushort value)
         {
             com.sendCommand(CommandsEnum.command.changeTiming, 1);
-            System.Threading.Thread.Sleep(20);
+            Thread.Sleep(20);
             byte[] timingValue = new byte[1];
             // Only the low byte of value reaches the board.
             timingValue[0] = (byte)value;
@@ -899,11 +897,9 @@ public StringValuePair[] svInvert = new StringValuePair[]
             Cursor.Current = Cursors.WaitCursor;
             foreach (MemoryLine xLine in EEPROM.MemoryContent)
             {
-                ushort value = 0;
-                value = ReadRegister_XMC2Go((int)xLine.Address);
-                xLine.SetLine(value);
+                xLine.SetLine(ReadRegister_XMC2Go((int)xLine.Address));
                 // The 10 ms gap between register reads paces requests to the board.
-                System.Threading.Thread.Sleep(10);
+                Thread.Sleep(10);
             }
             Cursor.Current = Cursors.Default;
             return EEPROM;
@@ -918,7 +914,7 @@ public StringValuePair[] svInvert = new StringValuePair[]
             // single byte, so it only holds up to 85 lines.
             byte[] data = new byte[mem.MemoryContent.Count * 3];
             com.sendCommand(CommandsEnum.command.SetRegister, (byte)(mem.MemoryContent.Count * 3));
-            System.Threading.Thread.Sleep(10);
+            Thread.Sleep(10);
             // A copy of the requested content is taken before sending, for comparison after
             // readback.
             Memory EEP = new Memory(mem);
@@ -932,7 +928,7 @@ public StringValuePair[] svInvert = new StringValuePair[]
             for (ushort k = 0; k < mem.MemoryContent.Count * 3; k++)
             {
                 com.sendByte(data[k]);
-                System.Threading.Thread.Sleep(10);
+                Thread.Sleep(10);
             }
             // Waits for the board to report finished twice, clearing input after each signal.
             while (!com.getFinishStatus()) { }
@@ -978,16 +974,15 @@ public StringValuePair[] svInvert = new StringValuePair[]
             for (ushort k = 0; k < EEP.MemoryContent.Count * 3; k++)
             {
                 com.sendByte(data[k]);
-                System.Threading.Thread.Sleep(10);
+                Thread.Sleep(10);
             }
             while (!com.getFinishStatus()) { }
             com.resetInputBuffer();
             noIterations = (ushort)com.getResult();
             com.resetInputBuffer();
             // Waits 5 s after the burn before reading back.
-            System.Threading.Thread.Sleep(5000);
-            Memory memBuffer = new Memory();
-            memBuffer = ReadEEP();
+            Thread.Sleep(5000);
+            Memory memBuffer = ReadEEP();
 
             Cursor.Current = Cursors.Default;
 
@@ -997,18 +992,18 @@ public StringValuePair[] svInvert = new StringValuePair[]
             {
                 if (mem.Equals(memBuffer))
                 {
-                    EepProcessFinishedDialog = new TLI2GoKIT.Views.EepProcessFinished2GoKIT("Burn succesfull! Please disconnect programming voltage", com);
+                    EepProcessFinishedDialog = new EepProcessFinished2GoKIT("Burn succesfull! Please disconnect programming voltage", com);
                     EepProcessFinishedDialog.ShowDialog();
                 }
                 else
                 {
-                    EepProcessFinishedDialog = new TLI2GoKIT.Views.EepProcessFinished2GoKIT("EEPROM Burning Failed!", com);
+                    EepProcessFinishedDialog = new EepProcessFinished2GoKIT("EEPROM Burning Failed!", com);
                     EepProcessFinishedDialog.ShowDialog();
                 }
             }
             else
             {
-                EepProcessFinishedDialog = new TLI2GoKIT.Views.EepProcessFinished2GoKIT("EEPROM Burning Failed! \nTry increasing programming time and make sure correct programming voltage is applied!", com);
+                EepProcessFinishedDialog = new EepProcessFinished2GoKIT("EEPROM Burning Failed! \nTry increasing programming time and make sure correct programming voltage is applied!", com);
                 EepProcessFinishedDialog.ShowDialog();
             }
             EepProcessFinishedDialog.Dispose();
@@ -1020,12 +1015,12 @@ public StringValuePair[] svInvert = new StringValuePair[]
             int timeOutLimit = 5;
             while (timeout < timeOutLimit)
             {
-                com.discartBuffers();
+                com.discardBuffers();
                 com.clearUartCommand();
                 com.sendCommand(CommandsEnum.command.checkCsPullDown, 1);
                 // Each attempt waits 50 ms. On a wrong reply the stream is stopped and buffers are
                 // cleared before retrying. After 5 misses the result is false.
-                System.Threading.Thread.Sleep(50);
+                Thread.Sleep(50);
 
                 if (com.getUARTCommand() == (int)CommandsEnum.UARTCommands.CS_pullDownResult)
                 {
@@ -1042,7 +1037,7 @@ public StringValuePair[] svInvert = new StringValuePair[]
                 else
                 {
                     stopSPI();
-                    com.discartBuffers();
+                    com.discardBuffers();
                     com.clearUartCommand();
                 }
                 timeout = (ushort)(timeout + 1);
@@ -1052,7 +1047,7 @@ public StringValuePair[] svInvert = new StringValuePair[]
         public override bool checkProgrammingVoltage()
         {
             com.sendCommand(CommandsEnum.command.checkProgrammingVoltage, 1);
-            System.Threading.Thread.Sleep(50);
+            Thread.Sleep(50);
             // Only one attempt. No reply and a reported 0 both give false.
             if (com.getUARTCommand() == (int)CommandsEnum.UARTCommands.ProgrammingVoltChek)
             {
@@ -1068,7 +1063,7 @@ public StringValuePair[] svInvert = new StringValuePair[]
             }
             else
             {
-                System.Threading.Thread.Sleep(50);
+                Thread.Sleep(50);
                 return false;
             }
         }
@@ -1097,9 +1092,9 @@ public StringValuePair[] svInvert = new StringValuePair[]
         {
             com.disconnect();
         }
-        public void discartBuffers()
+        public void discardBuffers()
         {
-            com.discartBuffers();
+            com.discardBuffers();
         }
         #endregion
     }

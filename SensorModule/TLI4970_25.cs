@@ -174,7 +174,7 @@ namespace SensorModule
             mProgrammer.SSCConfig.AutomaticResetEnable = true;
             // SPI is set up as a 16-bit Motorola master with all error checks on; this matches the
             // 16 SPI protocol name.
-            mProgrammer.SSCConfig.BaudRate = 3;
+            mProgrammer.SSCConfig.BaudRate = (ushort)SSCBaudRate.PGSISI2.Baud5Mbits;
             mProgrammer.SSCConfig.BaudrateErrorEnable = true;
             mProgrammer.SSCConfig.DataWidth = SSCDataWidth.Width16Bits;
             mProgrammer.SSCConfig.IsMaster = true;
@@ -222,12 +222,12 @@ namespace SensorModule
             if (enable == true)
             {
                 DeviceFunction setHighSpeed = new CmdHighSpeed();
-                mProgrammer.Baudrate(ref setHighSpeed, 1250000);
+                mProgrammer.Baudrate(ref setHighSpeed, FTDIDevice.FT_BAUD_1_25MBIT);
             }
             else
             {
                 DeviceFunction setHighSpeed = new CmdNormalSpeed();
-                mProgrammer.Baudrate(ref setHighSpeed, 57600);
+                mProgrammer.Baudrate(ref setHighSpeed, FTDIDevice.FT_BAUD_57600);
             }
         }
 
@@ -630,7 +630,7 @@ namespace SensorModule
             for (ushort j = 0; j < 10; j++)
             {
                 com.clearUartCommand();
-                com.discartBuffers();
+                com.discardBuffers();
 
                 com.sendCommand(CommandsEnum.command.ReadRegister, (byte)reg);
                 System.Threading.Thread.Sleep(40);
@@ -641,7 +641,7 @@ namespace SensorModule
                     return (ushort)com.getResult();
                 }
 
-                com.discartBuffers();
+                com.discardBuffers();
                 System.Threading.Thread.Sleep(100);
                 com.clearUartCommand();
             }
@@ -805,7 +805,7 @@ namespace SensorModule
             // well.
             for (int i = 0; i < 5; i++)
             {
-                com.discartBuffers();
+                com.discardBuffers();
             }
         }
 
@@ -907,9 +907,7 @@ namespace SensorModule
             noIterations = (ushort)com.getResult();
             com.resetInputBuffer();
 
-            Memory returnedReg = new Memory();
-
-            returnedReg = ReadEEP();
+            Memory returnedReg = ReadEEP();
             Cursor.Current = Cursors.Default;
             // A burn counts as successful only when the count is not 127 and the readback matches
             // the snapshot.
@@ -1000,9 +998,9 @@ namespace SensorModule
         /// <summary>
         /// Clear input buffer via XMC2GO
         /// </summary>
-        public void discartBuffers()
+        public void discardBuffers()
         {
-            com.discartBuffers();
+            com.discardBuffers();
         }
         #endregion
     }

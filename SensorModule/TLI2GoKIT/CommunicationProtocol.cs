@@ -244,7 +244,7 @@ namespace SensorModule.TLI2GoKIT
         {
             return (Int16)res16;
         }
-        public void discartBuffers()
+        public void discardBuffers()
         {
             port.DiscardInBuffer();
             port.DiscardOutBuffer();
