@@ -54,9 +54,9 @@ namespace EvalkitSoftware
             /// programmer and window must be passed back.
             /// </summary>
             public Programmer Prg;
-            public EvalkitSoftware.View.MainWindow Window;
+            public MainWindow Window;
 
-            public tProgrammerGui(Programmer prg, EvalkitSoftware.View.MainWindow window)
+            public tProgrammerGui(Programmer prg, MainWindow window)
             {
                 this.Prg = prg;
                 this.Window = window;
@@ -183,7 +183,7 @@ namespace EvalkitSoftware
         private void MessageFilter_DevicesChanged(object sender, EventArgs e)
         {
 
-            System.Windows.Forms.Cursor.Current = Cursors.WaitCursor;
+            Cursor.Current = Cursors.WaitCursor;
 
             // Detached while handling so that notifications raised during the wait and the
             // enumeration do not start this handler again; it is attached again at the end.
@@ -196,7 +196,7 @@ namespace EvalkitSoftware
             // The lists are rebuilt under the lock that the windows' requests take.
             lock (mLockObject)
             {
-                //Imporatant to enumerate twice!
+                //Important to enumerate twice!
                 EnumerateDevices();
                 EnumerateDevices();
 
@@ -216,7 +216,7 @@ namespace EvalkitSoftware
         /// </summary>
         private void RunLogWindow()
         {
-            System.Windows.Forms.Application.Run(mlogWindow);
+            Application.Run(mlogWindow);
         }
 
         /// <summary>
@@ -234,7 +234,7 @@ namespace EvalkitSoftware
             {
                 logo = new PelrebexLogo();
 
-                System.Windows.Forms.Application.Run(window);
+                Application.Run(window);
             }
             catch (Exception ex)
             {
@@ -252,8 +252,8 @@ namespace EvalkitSoftware
             {
                 // WinForms requires this before the first window is created in the process; it
                 // runs only when the log window is enabled.
-                System.Windows.Forms.Application.SetCompatibleTextRenderingDefault(false);
-                System.Windows.Forms.Application.EnableVisualStyles();
+                Application.SetCompatibleTextRenderingDefault(false);
+                Application.EnableVisualStyles();
 
                 //creates logwindow and attaches itself to logger
                 mlogWindow = new LogWindow();
@@ -355,7 +355,7 @@ namespace EvalkitSoftware
             {
                 // Contains rather than Equals because names of connected programmers are shown
                 // with the ConnectedIndicator prefix added by RefreshProgrammerList.
-                if (prgDisc.ToString().Contains(Prg.Prg.ToString()))
+                if (prgDisc.Contains(Prg.Prg.ToString()))
                 {
                     // The first argument is true while other connections remain. Only then is the
                     // window dropped from mMainWindows, so the last window stays listed.
@@ -417,7 +417,7 @@ namespace EvalkitSoftware
                 {
                     // DefaultDesktopOnly lets the box appear without an owner window, since this
                     // can run on any window's thread.
-                    System.Windows.Forms.MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly, false);
+                    MessageBox.Show(ex.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly, false);
                     mLog.Log(ex.Message, Logger.LogLevel.ERROR);
                 }
             }
@@ -450,7 +450,7 @@ namespace EvalkitSoftware
         private void StartFtdiChipProg(ref FTDIDevice spd)
         {
             var ProgFtdi = new ProgramFtdiChipPgsisi(ref spd);
-            System.Windows.Forms.Application.Run(ProgFtdi);
+            Application.Run(ProgFtdi);
         }
 
         /// <summary>
@@ -753,7 +753,7 @@ namespace EvalkitSoftware
         /// <param name="Message">string containing String with information what and why an error occured</param>
         private void ShowCriticalError(string Message)
         {
-            System.Windows.Forms.MessageBox.Show(Message, "Critical Error",
+            MessageBox.Show(Message, "Critical Error",
                                                  MessageBoxButtons.OK, MessageBoxIcon.Hand,
                                                  MessageBoxDefaultButton.Button1,
                                                  MessageBoxOptions.DefaultDesktopOnly,

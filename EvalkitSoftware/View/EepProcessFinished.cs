@@ -54,7 +54,7 @@ namespace EvalkitSoftware.View
             // Each round takes about 520 ms: a 20 ms reply wait plus the 500 ms pause.
             while (checkProgrammingVoltage())
             {
-                System.Threading.Thread.Sleep(500);
+                Thread.Sleep(500);
             }
         }
 
@@ -65,7 +65,7 @@ namespace EvalkitSoftware.View
         private bool checkProgrammingVoltage()
         {
             com.sendCommand(CommandsEnum.command.checkProgrammingVoltage, 1);
-            System.Threading.Thread.Sleep(20);
+            Thread.Sleep(20);
 
             // A reply that does not echo the command counts as a failure and also ends the wait.
             if (com.getUARTCommand() == (byte)CommandsEnum.command.checkProgrammingVoltage)

@@ -173,14 +173,14 @@ namespace EvalkitSoftware.View
         /// <summary>
         /// Gets or sets the width of the border.
         /// </summary>
-        public int BoarderWidth
+        public int BorderWidth
         {
-            get { return boarderWidth; }
+            get { return borderWidth; }
             set
             {
-                if (value != boarderWidth)
+                if (value != borderWidth)
                 {
-                    boarderWidth = value;
+                    borderWidth = value;
                     this.Invalidate();
                 }
             }
@@ -544,7 +544,7 @@ namespace EvalkitSoftware.View
         private Color captionColor;
         private Color axisDescriptionColor;
 
-        private int boarderWidth = 12;
+        private int borderWidth = 12;
         private bool isMinorTickInside = true;
         private bool isMajorTickInside = true;
         private bool isMinorTickOutside = true;
@@ -776,7 +776,7 @@ namespace EvalkitSoftware.View
             try
             {
                 Rectangle r = this.ClientRectangle;
-                r.Inflate(-boarderWidth, -boarderWidth);
+                r.Inflate(-borderWidth, -borderWidth);
                 e.Graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.ClearTypeGridFit;
                 PaintText(e.Graphics, ref r);
                 PaintNumberScale(e.Graphics, ref r);
@@ -799,8 +799,8 @@ namespace EvalkitSoftware.View
             fmt.Trimming = StringTrimming.None;
             if (!String.IsNullOrEmpty(this.caption))
             {
-                r.Y -= boarderWidth;
-                r.Height += boarderWidth;
+                r.Y -= borderWidth;
+                r.Height += borderWidth;
                 SizeF sizef = new SizeF(r.Width, r.Height);
                 SizeF txtSize = g.MeasureString(this.caption, this.captionFont, sizef, fmt);
                 RectangleF textRec = new RectangleF(r.X, r.Y, r.Width, txtSize.Height + captionFont.Height);
@@ -814,7 +814,7 @@ namespace EvalkitSoftware.View
             {
                 if (!String.IsNullOrEmpty(this.xAxisDescription))
                 {
-                    r.Height += boarderWidth;
+                    r.Height += borderWidth;
                     SizeF sizef = new SizeF(r.Width, r.Height);
                     SizeF txtSize = g.MeasureString(this.xAxisDescription, this.axisDescriptionFont, sizef, fmt);
                     RectangleF textRec = new RectangleF(r.X, r.Bottom - txtSize.Height - axisDescriptionFont.Height, r.Width, txtSize.Height + axisDescriptionFont.Height);
@@ -823,8 +823,8 @@ namespace EvalkitSoftware.View
                 }
                 if (!String.IsNullOrEmpty(this.yAxisDescription))
                 {
-                    r.X -= boarderWidth;
-                    r.Width += boarderWidth;
+                    r.X -= borderWidth;
+                    r.Width += borderWidth;
                     SizeF sizef = new SizeF(r.Width, r.Height);
                     SizeF txtSize = g.MeasureString(this.yAxisDescription, this.axisDescriptionFont, sizef, fmt);
                     g.TranslateTransform(this.axisDescriptionFont.Height / 2f, txtSize.Width + r.Y + r.Height / 2f - txtSize.Width / 2);

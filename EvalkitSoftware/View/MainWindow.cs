@@ -54,7 +54,7 @@ namespace EvalkitSoftware.View
         private delegate void dChangeSensorList(string[] sensorNames);
         private delegate void dSetColor(Control c, Color col);
         private delegate void dDisplayCriticalError(string Message);
-        private delegate void dTRunProgessWindow();
+        private delegate void dTRunProgressWindow();
         private delegate void dProgrammer_ProgressEventHandler(object sender, FirmwareProgressEventArgs e);
         private delegate void dChangeChannelList(object[] ChannelList);
         #endregion
@@ -169,7 +169,7 @@ namespace EvalkitSoftware.View
         /// <summary>
         /// set when closing was suppressed to disconnect the programmer first
         /// </summary>
-        private bool SupressedClosing;
+        private bool SuppressedClosing;
 
         /// <summary>
         /// EEPROM timing dialog
@@ -823,7 +823,7 @@ namespace EvalkitSoftware.View
             // When the disconnect came from a suppressed close, the window is closed here instead
             // of being reset. This is the second half of the handshake started in
             // MainWindow_FormClosing.
-            if (Closing || SupressedClosing)
+            if (Closing || SuppressedClosing)
             {
                 Close();
             }
@@ -919,7 +919,7 @@ namespace EvalkitSoftware.View
         {
             if (this.InvokeRequired)
             {
-                this.BeginInvoke(new dTRunProgessWindow(tRunProgressWindow));
+                this.BeginInvoke(new dTRunProgressWindow(tRunProgressWindow));
             }
             else
             {
@@ -935,7 +935,6 @@ namespace EvalkitSoftware.View
         private void ConfigProgrammer(string daughterBoardPath)
         {
             //At Startup configure the Programmer 
-            //Step 1
             //Start a new thread for the Progress Window
             try
             {
@@ -1022,7 +1021,7 @@ namespace EvalkitSoftware.View
             else
             {
                 //add Main panel 
-                MainPanel.Anchor = (System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right);
+                MainPanel.Anchor = (AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
                 // The panel goes into column 1, row 0, next to the sidebar and above the button
                 // row.
                 tlpMain.Controls.Add(MainPanel, 1, 0);
@@ -1077,8 +1076,8 @@ namespace EvalkitSoftware.View
             this.helpToolStripMenuItem.Enabled = Visible;
             this.bPowerOn.Visible = Visible;
             // The EMC menu follows the EnableEmcTest setting and ignores the Visible argument.
-            this.tsmiEmcTest.Visible = Properties.Settings.Default.EnableEmcTest; ;
-            this.tsmiEmcTest.Enabled = Properties.Settings.Default.EnableEmcTest;;
+            this.tsmiEmcTest.Visible = Properties.Settings.Default.EnableEmcTest;
+            this.tsmiEmcTest.Enabled = Properties.Settings.Default.EnableEmcTest;
         }
 
         /// <summary>
@@ -1307,11 +1306,11 @@ namespace EvalkitSoftware.View
             if (mProgrammer != null && e.CloseReason == CloseReason.UserClosing)
             {
                 // A user close is cancelled while a programmer is connected, so the connection can
-                // be shut down through the GuiProgrammerChanged event first. SupressedClosing
+                // be shut down through the GuiProgrammerChanged event first. SuppressedClosing
                 // makes DisconnectProgrammer call Close() again once the disconnect is done. By
                 // then mProgrammer is null, so the second close passes through.
                 e.Cancel = true;
-                SupressedClosing = true;
+                SuppressedClosing = true;
                 // This is raised without a null check, so a subscriber must be attached before a
                 // programmer can be connected.
                 GuiProgrammerChangedEventHandler(this, new GuiProgrammerChangedEventArgs(mProgrammer.ToString(), false));
@@ -1399,17 +1398,17 @@ namespace EvalkitSoftware.View
         /// </summary>
         private void aboutToolStripMenuItem_Click(object sender, System.EventArgs e)
         {
-            string firmwVersion;
+            string firmwareVersion;
             // On XMC boards polling is paused while the firmware version is read, so the two do
             // not use the device at the same time. Polling is restarted afterwards.
             if (mProgrammer.ToString().Contains("XMC")) {
                 ((MainPanel_XMC2GO)MainPanel_XMC).controlPVCheckerThread(false);
-                firmwVersion = ((Sensor)mDevice).getFW();
+                firmwareVersion = mDevice.getFW();
                 ((MainPanel_XMC2GO)MainPanel_XMC).controlPVCheckerThread(true);
             } else {
-                firmwVersion = mDevice.GetFWVersion();
+                firmwareVersion = mDevice.GetFWVersion();
             }
-            Form dialog = new About(firmwVersion);
+            Form dialog = new About(firmwareVersion);
             dialog.ShowDialog(this);
         }
 
@@ -1532,7 +1531,7 @@ namespace EvalkitSoftware.View
                         ((MainPanel_XMC2GO)MainPanel_XMC).controlPVCheckerThread(false);
                     // Continuous reading starts only if the chip-select check passes. Otherwise
                     // nothing is started and the button keeps its "Start" text.
-                    if (((Sensor)mDevice).checkCsPullDown())
+                    if (mDevice.checkCsPullDown())
                     {
                         msMainMenu.Enabled = false;
                         threadContRead = new Thread(new ThreadStart(((MainPanel_XMC2GO)MainPanel_XMC).startContRead));
@@ -1652,7 +1651,7 @@ namespace EvalkitSoftware.View
             catch (Exception ex)
             {
                 MessageBox.Show(this,
-                    "Cannot open Interface Description: " + System.IO.Path.GetFullPath(filename) + Environment.NewLine + ex.Message,
+                    "Cannot open Interface Description: " + Path.GetFullPath(filename) + Environment.NewLine + ex.Message,
                     "Cannot open File", 
                     MessageBoxButtons.OK, 
                     MessageBoxIcon.Warning);
