@@ -11,7 +11,6 @@ using Properties = EvalkitSoftware.Properties;
 using EvalkitSoftware.View.Dialogs;
 using EvalkitSoftware.Events;
 using EvalkitSoftware.View.DevicePanels;
-using SensorModule.TLI2GoKIT;
 using USBDeviceHelpers;
 
 namespace EvalkitSoftware.View
